@@ -1,0 +1,32 @@
+using Assets.Scripts.GameScripts.GameLogic.Effect.EffectTrigger.TriggerConditionParameter;
+using Assets.Scripts.Constants;
+using Assets.Scripts.Managers;
+using Assets.Scripts.Utility;
+using Assets.Scripts.Utility.EventHandlerExtension;
+using Assets.Scripts.Utility.GameObjectExtension;
+using Assets.Scripts.Utility.GameValue;
+using UnityEngine;
+using Timer = Assets.Scripts.Utility.Timer;
+
+namespace Assets.Scripts.GameScripts.GameLogic.Effect.Effect
+{
+    [RequireComponent(typeof(GameValue))]
+    public class RigidPushDown : ApplyToTargetsEffect
+    {
+        public GameValue Speed;
+        public GameValue PushTime;
+        public EasingType EasingType;
+        public EasingCurve EasingCurve;
+        public bool Reverse;
+
+        protected override void Initialize()
+        {
+           
+        }
+        
+        protected override void ApplyToTarget(GameObject target)
+        {
+            target.TriggerGameScriptEvent(GameScriptEvent.PushToDirection,new Vector2(0, -1),Speed.Value,PushTime.Value,EasingType,EasingCurve,Reverse);
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using Assets.Scripts.GameScripts.GameLogic.Effect.EffectTrigger.TriggerConditionParameter;
+using Assets.Scripts.Constants;
+using Assets.Scripts.Managers;
+using Assets.Scripts.Utility;
+using Assets.Scripts.Utility.EventHandlerExtension;
+using Assets.Scripts.Utility.GameObjectExtension;
+using Assets.Scripts.Utility.GameValue;
+using UnityEngine;
+
+using Timer = Assets.Scripts.Utility.Timer;
+
+namespace Assets.Scripts.GameScripts.GameLogic.Effect.Effect
+{
+    public class SetAnimatorBoolState : ApplyToTargetsEffect
+    {
+        public string BoolParameterName;
+        public bool Value;
+        protected override void Initialize()
+        {
+        }
+
+        protected override void ApplyToTarget(GameObject target)
+        {
+            target.TriggerGameScriptEvent(GameScriptEvent.SetAnimatorBoolState, BoolParameterName, Value);
+        }
+    }
+}

@@ -1,0 +1,101 @@
+using Assets.Scripts.Attributes;
+using Assets.Scripts.Constants;
+using Assets.Scripts.GameScripts.GameLogic.LevelLogic;
+using UnityEngine;
+using System.Collections.Generic;
+using Assets.Scripts.GameScripts.GameLogic.PlayerInput;
+
+namespace Assets.Scripts.GameScripts.GameLogic.Effect.EffectTrigger
+{
+    public class OnPlayerCharacterEnterPlatformTrigger : EffectTrigger
+    {
+        private GameObject _target;
+        public List<Assets.Scripts.Constants.GameConstants.PlayerCharacter> PlayerCharacterLabelsFilter;
+        public bool PlayerCharacterFilterReversed;
+
+        [GameScriptEvent(GameScriptEvent.OnPlayerCharacterEnterPlatform)]
+        public void OnPlayerCharacterEnterPlatform(Collision2D col, GameObject obj, PlayerCharacter playerCharacter)
+        {
+            if (PlayerCharacterLabelsFilter.Count == 0)
+            {
+                _target = obj;
+                Activate();
+            }
+            if ((PlayerCharacterFilterReversed && !PlayerCharacterLabelsFilter.Contains(playerCharacter.CharacterLabel)) ||
+                (!PlayerCharacterFilterReversed && PlayerCharacterLabelsFilter.Contains(playerCharacter.CharacterLabel)))
+            {
+                _target = obj;
+                Activate();
+            }
+        }
+        protected override void UpdateTargets()
+        {
+            if (Targets.Count < 1)
+            {
+                Targets = new List<GameObject>() {_target};
+            }
+            else
+            {
+                Targets[0] = _target;
+            }
+        }
+    }
+
+    public class OnPlayerCharacterEnterPlatformTriggerTrigger : EffectTrigger
+    {
+        private GameObject _target;
+        public List<Assets.Scripts.Constants.GameConstants.PlayerCharacter> PlayerCharacterLabelsFilter;
+        public bool PlayerCharacterFilterReversed;
+
+        [GameScriptEvent(GameScriptEvent.OnPlayerCharacterEnterPlatformTrigger)]
+        public void OnPlayerCharacterEnterPlatformTrigger(GameObject obj, PlayerCharacter playerCharacter)
+        {
+            if (PlayerCharacterLabelsFilter.Count == 0)
+            {
+                _target = obj;
+                Activate();
+            }
+            if ((PlayerCharacterFilterReversed && !PlayerCharacterLabelsFilter.Contains(playerCharacter.CharacterLabel)) ||
+                (!PlayerCharacterFilterReversed && PlayerCharacterLabelsFilter.Contains(playerCharacter.CharacterLabel)))
+            {
+                _target = obj;
+                Activate();
+            }
+        }
+        protected override void UpdateTargets()
+        {
+            if (Targets.Count < 1)
+            {
+                Targets = new List<GameObject>() { _target };
+            }
+            else
+            {
+                Targets[0] = _target;
+            }
+        }
+    }
+
+    public class OnPlayerCharacterGetCollectibleTrigger : EffectTrigger
+    {
+        private GameObject _target;
+
+        [GameScriptEvent(GameScriptEvent.OnPlayerCharacterGetCollectible)]
+        public void OnPlayerCharacterGetCollectible(GameObject obj)
+        {
+            _target = obj;
+            Activate();
+        }
+
+        protected override void UpdateTargets()
+        {
+            if (Targets.Count < 1)
+            {
+                Targets = new List<GameObject>() { _target };
+            }
+            else
+            {
+                Targets[0] = _target;
+            }
+        }
+    }
+}

@@ -1,0 +1,77 @@
+using Assets.Scripts.Attributes;
+using Assets.Scripts.Constants;
+using Assets.Scripts.GameScripts.GameLogic.LevelLogic;
+using UnityEngine;
+using System.Collections.Generic;
+
+namespace Assets.Scripts.GameScripts.GameLogic.Effect.EffectTrigger
+{
+    public class OnPlayerCharacterLeavePlatformTrigger : EffectTrigger
+    {
+        private GameObject _target;
+        public List<Assets.Scripts.Constants.GameConstants.PlayerCharacter> PlayerCharacterLabelsFilter;
+        public bool PlayerCharacterFilterReversed;
+
+        [GameScriptEvent(GameScriptEvent.OnPlayerCharacterLeavePlatform)]
+        public void OnPlayerCharacterLeavePlatform(Collision2D col, GameObject obj,PlayerCharacter playerCharacter)
+        {
+            if (PlayerCharacterLabelsFilter.Count == 0)
+            {
+                _target = obj;
+                Activate();
+            }
+            if ((PlayerCharacterFilterReversed && !PlayerCharacterLabelsFilter.Contains(playerCharacter.CharacterLabel)) ||
+                (!PlayerCharacterFilterReversed && PlayerCharacterLabelsFilter.Contains(playerCharacter.CharacterLabel)))
+            {
+                _target = obj;
+                Activate();
+            }
+        }
+
+        protected override void UpdateTargets()
+        {
+            if (Targets.Count < 1)
+            {
+                Targets = new List<GameObject>() { _target };
+            }
+            else
+            {
+                Targets[0] = _target;
+            }
+        }
+    }
+
+    public class OnPlayerCharacterLeavePlatformTriggerTrigger : EffectTrigger
+    {
+        private GameObject _target;
+        public List<Assets.Scripts.Constants.GameConstants.PlayerCharacter> PlayerCharacterLabelsFilter;
+        public bool PlayerCharacterFilterReversed;
+
+        [GameScriptEvent(GameScriptEvent.OnPlayerCharacterLeavePlatformTrigger)]
+        public void OnPlayerCharacterLeavePlatformTrigger(GameObject obj, PlayerCharacter playerCharacter)
+        {
+            if (PlayerCharacterLabelsFilter.Count == 0)
+            {
+                _target = obj;
+                Activate();
+            }
+            if ((PlayerCharacterFilterReversed && !PlayerCharacterLabelsFilter.Contains(playerCharacter.CharacterLabel)) ||
+                (!PlayerCharacterFilterReversed && PlayerCharacterLabelsFilter.Contains(playerCharacter.CharacterLabel)))
+            {
+                _target = obj;
+                Activate();
+            }
+        }
+        protected override void UpdateTargets()
+        {
+            if (Targets.Count < 1)
+            {
+                Targets = new List<GameObject>() { _target };
+            }
+            else
+            {
+                Targets[0] = _target;
+            }
+        }
+    }
+}

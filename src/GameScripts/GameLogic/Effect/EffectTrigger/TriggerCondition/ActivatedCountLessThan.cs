@@ -1,0 +1,38 @@
+using Assets.Scripts.Attributes;
+using Assets.Scripts.Constants;
+using Assets.Scripts.GameScripts.GameLogic.Effect.Effect.EffectActivateCondition;
+using UnityEngine;
+
+namespace Assets.Scripts.GameScripts.GameLogic.Effect.EffectTrigger.TriggerCondition
+{
+    [AddComponentMenu("GameLogic/EffectTriggerCondition/ActivatedCountLessThan")]
+    public class ActivatedCountLessThan : EffectTriggerCondition
+    {
+        public int Count;
+        private int _currentCount;
+
+        protected override void Deinitialize()
+        {
+        }
+
+        protected override void Initialize()
+        {
+            base.Initialize();
+            _currentCount = 0;
+        }
+
+        public override bool CanTrigger()
+        {
+            return _currentCount < Count;
+        }
+
+        [GameScriptEvent(GameScriptEvent.EffectTriggerSucceed)]
+        public void OnEffectTriggerSucceed(EffectTrigger effectTrigger)
+        {
+            if (effectTrigger == EffectTrigger)
+            {
+                _currentCount++;
+            }
+        }
+    }
+}

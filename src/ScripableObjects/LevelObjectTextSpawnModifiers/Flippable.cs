@@ -1,0 +1,61 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using Assets.Scripts.GameScripts.GameLogic.LevelLogic;
+using Assets.Scripts.GameScripts.Utility.Extensions;
+using Assets.Scripts.Managers;
+using UnityEngine;
+
+namespace Assets.Scripts.ScripableObjects.LevelObjectTextSpawnModifiers
+{
+	public class Flippable : LevelObjectTextSpawnModifier
+	{
+		public List<int> ContentIndices;
+
+		public override void Init(
+			 List<LevelObjectTextSpawnModifier> modifiers,
+			 StringReader reader,
+			 ref int currentIndex,
+			 bool ignoreSpawnSpace,
+			 Dictionary<char, Dictionary<string, LevelObjectTextInfo>> prefabMap)
+		{
+			ContentIndices = new List<int>();
+
+			var contents = ParseMultipleContentSymbol(reader);
+
+			var nextModifier = ParseNextModifierSymbol(modifiers, reader, ref currentIndex, ignoreSpawnSpace, prefabMap);
+			ProcessParsedNextModifier(modifiers, nextModifier, ref currentIndex);
+			ProcessContents(modifiers, contents, ContentIndices, ref currentIndex, ignoreSpawnSpace, prefabMap);
+		}
+
+		public override IEnumerator Invoke(
+			 List<LevelObjectTextSpawnModifier> modifiers,
+			 GameplayLevelManager.LevelObjectSpawningThread.TextSpawnMetaInfo metaInfo,
+			 bool dontSpawnPrefab,
+			 List<Action<GameObject>> onSpawnedActions)
+		{
+			if (UnityEngine.Random.value > 0.5f)
+			{
+				ContentIndices.Reverse();
+			}
+
+			foreach (var index in ContentIndices)
+			{
+				yield return GameplayLevelManager.Instance.StartCoroutine(
+						modifiers[index].Invoke(
+								 modifiers,
+								 metaInfo,
+								 dontSpawnPrefab,
+								 onSpawnedActions));
+			}
+
+			yield return GameplayLevelManager.Instance.StartCoroutine(
+						InvokeNextModifier(
+								 modifiers,
+								 metaInfo,
+								 dontSpawnPrefab,
+								 onSpawnedActions));
+		}
+	}
+}
