@@ -7,7 +7,7 @@
 using Heyzap;
 using UnityEngine;
 
-using GameEvent = Assets.Scripts.Attributes.GameEvent;
+using GameEvent = Assets.Scripts.Attributes.GameEventAttribute;
 using Assets.Scripts.Constants;
 using Assets.Scripts.GameScripts.GameLogic;
 

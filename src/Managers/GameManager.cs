@@ -9,12 +9,9 @@
  */
 using Assets.Scripts.Attributes;
 using Assets.Scripts.Constants;
-using Assets.Scripts.DataTypes;
 using Assets.Scripts.GameScripts.GameLogic;
 using Assets.Scripts.GameScripts.GameLogic.Utility;
-using Assets.Scripts.GameScripts.SinglePrefabScripts;
 using Assets.Scripts.MonoScripts;
-using Assets.Scripts.MonoScripts.GeneralUI.CrossScenes.LoadingScreen;
 using SimpleJSON;
 using System;
 using System.Collections;
@@ -215,7 +212,7 @@ namespace Assets.Scripts.Managers
         #endregion
 
         #region Application Flow
-        public void LoadLevel(GameConstants.Level level, bool playLoadingScreen, Action onLevelSceneFinishedLoading = null)
+        public void LoadLevel(GameConstants.Level level, bool playLoadingScreen = true, Action onLevelSceneFinishedLoading = null)
         {
             StartCoroutine(LoadLevelCooroutine(level, playLoadingScreen, onLevelSceneFinishedLoading));
         }

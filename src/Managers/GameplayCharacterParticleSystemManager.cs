@@ -7,10 +7,8 @@
  */
 using Assets.Scripts.Attributes;
 using Assets.Scripts.Constants;
-using Assets.Scripts.DataTypes.GridTypes;
 using Assets.Scripts.GameScripts.GameLogic;
 using Assets.Scripts.GameScripts.GameLogic.Utility;
-using Assets.Scripts.GameScripts.SinglePrefabScripts;
 using Assets.Scripts.MonoScripts;
 using System.Collections.Generic;
 using UnityEngine;

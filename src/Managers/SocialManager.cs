@@ -1,5 +1,4 @@
 using Assets.Scripts.GameScripts.GameLogic;
-using Assets.Scripts.Managers.Popup_Manager;
 using UnityEngine;
 
 namespace Assets.Scripts.Managers

@@ -5,7 +5,6 @@ using System.IO;
 using Assets.Scripts.Constants;
 using Assets.Scripts.GameScripts.GameLogic.LevelLogic;
 using Assets.Scripts.GameScripts.GameLogic.Utility;
-using Assets.Scripts.GameScripts.Utility.Extensions;
 using Assets.Scripts.Managers;
 using UnityEngine;
 

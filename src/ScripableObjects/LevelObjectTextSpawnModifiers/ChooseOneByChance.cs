@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Assets.Scripts.GameScripts.GameLogic.LevelLogic;
-using Assets.Scripts.GameScripts.Utility.Extensions;
 using Assets.Scripts.Managers;
 
 namespace Assets.Scripts.ScripableObjects.LevelObjectTextSpawnModifiers

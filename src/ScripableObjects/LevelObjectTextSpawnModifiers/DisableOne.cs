@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System;
 using System.IO;
 using Assets.Scripts.GameScripts.GameLogic.LevelLogic;
-using Assets.Scripts.GameScripts.Utility.Extensions;
 
 namespace Assets.Scripts.ScripableObjects.LevelObjectTextSpawnModifiers
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using Assets.Scripts.Constants;
 using Assets.Scripts.GameScripts.GameLogic.LevelLogic;
-using Assets.Scripts.GameScripts.Utility.Extensions;
 using Assets.Scripts.Managers;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using Assets.Scripts.GameScripts.GameLogic.LevelLogic;
-using Assets.Scripts.GameScripts.Utility.Extensions;
 using Assets.Scripts.Managers;
 using UnityEngine;
 

@@ -5,7 +5,7 @@
  */
 using UnityEngine;
 
-namespace Assets.Scripts.GameScripts.GameLogic.Camera
+namespace Assets.Scripts.GameScripts.GameLogic.CameraLogic
 {
     public class CameraInvisibleWallAdjust : GameLogic
     {

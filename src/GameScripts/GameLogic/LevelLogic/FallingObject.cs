@@ -121,7 +121,8 @@ namespace Assets.Scripts.GameScripts.GameLogic.LevelLogic
         public enum KillMethod
         {
             Hit,
-            Absorb
+            Absorb,
+            NoEffect
         }
 
         /// <summary>

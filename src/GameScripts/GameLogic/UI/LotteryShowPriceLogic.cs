@@ -6,7 +6,6 @@ using Assets.Scripts.Constants;
 using System;
 using System.Text.RegularExpressions;
 using Assets.Scripts.GameScripts.GameLogic;
-using Assets.Scripts.GameScripts.Events;
 
 namespace Assets.Scripts.GameScripts.GameLogic.UI
 {

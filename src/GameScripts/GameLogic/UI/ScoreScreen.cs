@@ -15,7 +15,7 @@ using Assets.Scripts.Constants;
 using Assets.Scripts.Managers;
 using Assets.Scripts.Utility;
 
-using GameEvent = Assets.Scripts.Attributes.GameEvent;
+using GameEvent = Assets.Scripts.Attributes.GameEventAttribute;
 
 namespace Assets.Scripts.GameScripts.GameLogic.UI
 {
@@ -80,6 +80,11 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
 		public void PlayButtonReleasedSound()
 		{
 			AudioSource.PlayClipAtPoint(ButtonReleasedSound, Camera.main.transform.position);
+		}
+
+		private void PlayShowMostScoreSoundEffect(AudioClip clip)
+		{
+			AudioSource.PlayClipAtPoint(clip, Camera.main.transform.position);
 		}
 
 		// ------------ Base Method Region ------------

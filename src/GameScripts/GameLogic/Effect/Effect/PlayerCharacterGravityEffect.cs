@@ -4,8 +4,6 @@ using Assets.Scripts.Constants;
 using Assets.Scripts.GameScripts.GameLogic.LevelLogic;
 using Assets.Scripts.Managers;
 using Assets.Scripts.Utility;
-using Assets.Scripts.Utility.EventHandlerExtension;
-using Assets.Scripts.Utility.GameObjectExtension;
 using Assets.Scripts.Utility.GameValue;
 
 using UnityEngine;

@@ -1,13 +1,11 @@
 using System;
 using System.Collections;
-using Assets.Scripts.GameScripts.GameLogic.Effect.EffectTrigger.TriggerConditionParameter;
 using Assets.Scripts.Managers;
 using Assets.Scripts.Utility;
 using Assets.Scripts.Utility.GameValue;
 
 using UnityEngine;
 using UnityEngine.Internal;
-using Timer = Assets.Scripts.Utility.Timer;
 
 namespace Assets.Scripts.GameScripts.GameLogic.Effect.Effect
 {

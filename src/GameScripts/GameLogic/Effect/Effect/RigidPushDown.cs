@@ -1,12 +1,8 @@
-using Assets.Scripts.GameScripts.GameLogic.Effect.EffectTrigger.TriggerConditionParameter;
 using Assets.Scripts.Constants;
 using Assets.Scripts.Managers;
 using Assets.Scripts.Utility;
-using Assets.Scripts.Utility.EventHandlerExtension;
-using Assets.Scripts.Utility.GameObjectExtension;
 using Assets.Scripts.Utility.GameValue;
 using UnityEngine;
-using Timer = Assets.Scripts.Utility.Timer;
 
 namespace Assets.Scripts.GameScripts.GameLogic.Effect.Effect
 {

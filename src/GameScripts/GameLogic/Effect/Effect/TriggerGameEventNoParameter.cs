@@ -1,13 +1,9 @@
 using System.Collections;
 using Assets.Scripts.Constants;
-using Assets.Scripts.GameScripts.GameLogic.Effect.EffectTrigger.TriggerConditionParameter;
 using Assets.Scripts.GameScripts.GameLogic.LevelLogic;
-using Assets.Scripts.Utility.EventHandlerExtension;
-using Assets.Scripts.Utility.GameObjectExtension;
 using Assets.Scripts.Utility.GameValue;
 
 using UnityEngine;
-using Timer = Assets.Scripts.Utility.Timer;
 
 namespace Assets.Scripts.GameScripts.GameLogic.Effect.Effect
 {

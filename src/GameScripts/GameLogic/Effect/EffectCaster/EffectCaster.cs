@@ -8,14 +8,11 @@ using Assets.Scripts.GameScripts.GameLogic.Effect.EffectTrigger.TriggerCondition
 using Assets.Scripts.GameScripts.GameLogic.LevelLogic;
 using Assets.Scripts.Managers;
 using Assets.Scripts.Utility;
-using Assets.Scripts.Utility.EventHandlerExtension;
-using Assets.Scripts.Utility.GameObjectExtension;
 using Assets.Scripts.Utility.GameValue;
 
 using UnityEngine;
 using UnityEngine.Assertions;
 using Random = UnityEngine.Random;
-using Timer = Assets.Scripts.Utility.Timer;
 
 namespace Assets.Scripts.GameScripts.GameLogic.Effect.EffectCaster
 {

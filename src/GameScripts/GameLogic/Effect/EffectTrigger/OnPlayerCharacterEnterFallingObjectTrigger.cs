@@ -14,7 +14,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.Effect.EffectTrigger
         [GameScriptEvent(GameScriptEvent.OnPlayerCharacterEnterFallingObjectTrigger)]
         public void OnPlayerCharacterEnterFallingObject(GameObject obj)
         {
-            if (obj.GetComponent<FallingObject>().CharacterKillMethod != GameConstants.CharacterKillMethod.NoEffect)
+            if (obj.GetComponent<FallingObject>().CharacterKillMethod != FallingObject.KillMethod.NoEffect)
             {
                 return;
             }

@@ -1,6 +1,6 @@
 using Assets.Scripts.Constants;
 using Assets.Scripts.GameScripts.GameLogic.Effect.Effect;
-using Assets.Scripts.Managers.GameplayCharacterParticleSystemManager;
+using static Assets.Scripts.Managers.GameplayCharacterParticleSystemManager;
 using Assets.Scripts.Utility;
 using UnityEngine;
 

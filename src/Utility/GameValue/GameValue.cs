@@ -1,0 +1,41 @@
+/*
+ * A tunable number on a GameObject. Value is the current value and InitialValue the one
+ * ResetToInitialStatus returns to; a GameValueChanger changes Value, and the value reads as a float.
+ */
+using UnityEngine;
+
+namespace Assets.Scripts.Utility.GameValue
+{
+    public class GameValue : MonoBehaviour
+    {
+        public float Value;
+
+        public float InitialValue;
+
+        public void ResetToInitialStatus()
+        {
+            Value = InitialValue;
+        }
+
+        public void ChangeGameValue(GameValueChanger changer)
+        {
+            switch (changer.ChangeType)
+            {
+                case GameValueChanger.GameValueChangeType.Add:
+                    Value += changer.Amount;
+                    break;
+                case GameValueChanger.GameValueChangeType.Multiply:
+                    Value *= changer.Amount;
+                    break;
+                case GameValueChanger.GameValueChangeType.Set:
+                    Value = changer.Amount;
+                    break;
+            }
+        }
+
+        public static implicit operator float(GameValue gameValue)
+        {
+            return gameValue.Value;
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using System.Text.RegularExpressions;
+using Assets.Scripts.Constants;
+using Assets.Scripts.Managers;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Tests
+{
+    public class BootTests
+    {
+        [Fact]
+        public void FirstTimePlayerIsSentToTheDefaultGameplayLevel()
+        {
+            var trace = Start.Game(Start.NewDataFolder(), 120).ToString();
+
+            Assert.Contains("Event: StartLoadingScreen", trace);
+            Assert.Contains("Event: OnLoadingScreenIntroduced", trace);
+            Assert.Equal("GameplayLevel", EngineLoop.ActiveSceneName);
+            Assert.Equal(GameConstants.Level.DefaultLevel, GameManager.Instance.CurrentLevel);
+        }
+
+        [Fact]
+        public void ReturningPlayerIsSentToTheMainMenuBehindTheLoadingScreen()
+        {
+            string data = Start.NewDataFolder();
+            Start.Game(data, 1);
+            PlayerPrefManager.Instance.SetTutorialPlayed();
+            EngineLoop.Quit();
+
+            var trace = Start.Game(data, 120).ToString();
+
+            Assert.Matches(new Regex("Event: StartLoadingScreen.*Event: OnLoadingScreenIntroduced", RegexOptions.Singleline), trace);
+            Assert.Equal("MainMenu", EngineLoop.ActiveSceneName);
+            Assert.Equal(GameConstants.Level.MainMenu, GameManager.Instance.CurrentLevel);
+        }
+
+        [Fact]
+        public void OnlyOneLevelLoadRunsAtATime()
+        {
+            var trace = Start.Game(Start.NewDataFolder(), 1);
+
+            GameManager.Instance.LoadLevel(GameConstants.Level.MainMenu, true);
+            EngineLoop.Frames(120);
+
+            Assert.True(GameManager.Instance.LoadingLevel);
+            Assert.Single(Regex.Matches(trace.ToString(), "Event: StartLoadingScreen"));
+            Assert.Equal("GameplayLevel", EngineLoop.ActiveSceneName);
+        }
+    }
+}
