@@ -19,18 +19,7 @@ namespace Assets.Scripts.Utility.GameValue
 
         public void ChangeGameValue(GameValueChanger changer)
         {
-            switch (changer.ChangeType)
-            {
-                case GameValueChanger.GameValueChangeType.Add:
-                    Value += changer.Amount;
-                    break;
-                case GameValueChanger.GameValueChangeType.Multiply:
-                    Value *= changer.Amount;
-                    break;
-                case GameValueChanger.GameValueChangeType.Set:
-                    Value = changer.Amount;
-                    break;
-            }
+            Value += changer.Amount;
         }
 
         public static implicit operator float(GameValue gameValue)

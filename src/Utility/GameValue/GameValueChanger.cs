@@ -1,5 +1,5 @@
 /*
- * One change to a GameValue: add Amount to it, multiply it by Amount, or set it to Amount.
+ * One change to a GameValue: Amount is added to it.
  */
 using UnityEngine;
 
@@ -7,15 +7,6 @@ namespace Assets.Scripts.Utility.GameValue
 {
     public class GameValueChanger : MonoBehaviour
     {
-        public enum GameValueChangeType
-        {
-            Add,
-            Multiply,
-            Set,
-        }
-
-        public GameValueChangeType ChangeType;
-
         public float Amount;
     }
 }
