@@ -16,6 +16,8 @@ namespace Example
         public static void Register()
         {
             EngineLoop.RegisterScene("Boot", Boot);
+            Gameplay.Register();
+            Characters.Register();
         }
 
         static void Boot()

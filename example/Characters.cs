@@ -1,0 +1,9 @@
+namespace Example
+{
+    public static class Characters
+    {
+        public static void Register()
+        {
+        }
+    }
+}

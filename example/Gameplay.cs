@@ -1,0 +1,9 @@
+namespace Example
+{
+    public static class Gameplay
+    {
+        public static void Register()
+        {
+        }
+    }
+}
