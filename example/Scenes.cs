@@ -18,6 +18,8 @@ namespace Example
             EngineLoop.RegisterScene("Boot", Boot);
             Gameplay.Register();
             Characters.Register();
+            Menu.Register();
+            Gifts.Register();
         }
 
         static void Boot()

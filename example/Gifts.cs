@@ -1,0 +1,9 @@
+namespace Example
+{
+    public static class Gifts
+    {
+        public static void Register()
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Example
+{
+    public static class Menu
+    {
+        public static void Register()
+        {
+        }
+    }
+}
