@@ -40,10 +40,10 @@ namespace Tests
             var trace = Start.Game(Start.NewDataFolder(), 1);
 
             GameManager.Instance.LoadLevel(GameConstants.Level.MainMenu, true);
-            EngineLoop.Frames(120);
+            EngineLoop.Frames(300);
 
-            Assert.True(GameManager.Instance.LoadingLevel);
             Assert.Single(Regex.Matches(trace.ToString(), "Event: StartLoadingScreen"));
+            Assert.DoesNotContain("MainMenu", trace.ToString());
             Assert.Equal("GameplayLevel", EngineLoop.ActiveSceneName);
         }
     }

@@ -57,7 +57,7 @@ namespace Tests
         [Fact]
         public void GameEventReachesEveryLiveScriptWithItsArguments()
         {
-            Start.Game(Start.NewDataFolder(), 1);
+            Start.Game(Start.NewDataFolder());
             var first = Spawn<Probe>("first");
             var second = Spawn<ProbeWithoutBaseFirstTimeInitialize>("second");
             var inactive = Spawn<Probe>("inactive");
@@ -74,7 +74,7 @@ namespace Tests
         [Fact]
         public void GameScriptEventReachesTheObjectAndItsDescendantsOnly()
         {
-            Start.Game(Start.NewDataFolder(), 1);
+            Start.Game(Start.NewDataFolder());
             var parent = Spawn<Probe>("parent");
             var target = Spawn<Probe>("target", parent.gameObject);
             var child = Spawn<Probe>("child", target.gameObject);

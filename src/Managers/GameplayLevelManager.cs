@@ -286,7 +286,7 @@ namespace Assets.Scripts.Managers
         /// </summary>
         public void StartTutorialLevel()
         {
-            if(!_loadingScreenFinished) return;
+            if(!_loadingScreenFinished || PlayerCharacterGameObject != null) return;
             InstantiatePlayerCharacterAndFallingObject();
         }
 

@@ -1,6 +1,7 @@
-/* Stand-in for UnityEngine's 2D physics: Rigidbody2D, Collider2D, BoxCollider2D, Collision2D, ContactPoint2D. Each fixed step
+/* Stand-in for UnityEngine's 2D physics: Physics2D (the layer collision matrix), Rigidbody2D, Collider2D, BoxCollider2D, Collision2D, ContactPoint2D. Each fixed step
    dynamic bodies take gravity, forces and velocity; overlapping or touching axis-aligned boxes send the trigger or collision
-   messages (Enter, Stay, Exit) to both objects, and a solid contact pushes the dynamic body out along the shallower axis. */
+   messages (Enter, Stay, Exit) to both objects, and a solid contact pushes the dynamic body out along the axis on which the two
+   were apart before the step (at a corner, the one they were closer to touching on; else the shallower one). */
 using System;
 using System.Collections.Generic;
 using UnityEngine.StandIn;
@@ -17,9 +18,25 @@ namespace UnityEngine
         FreezeAll = 7
     }
 
+    /// <summary>The layer collision matrix of the project's physics settings.</summary>
+    public static class Physics2D
+    {
+        internal static readonly HashSet<(int, int)> IgnoredLayers = new HashSet<(int, int)>();
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            var pair = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
+            if (ignore)
+                IgnoredLayers.Add(pair);
+            else
+                IgnoredLayers.Remove(pair);
+        }
+    }
+
     public sealed class Rigidbody2D : Component
     {
         internal Vector2 pendingForce;
+        internal Vector3 stepStart;
 
         public Vector2 velocity { get; set; }
 
@@ -172,6 +189,7 @@ namespace UnityEngine.StandIn
 
         private static void Integrate(Rigidbody2D body, float dt)
         {
+            body.stepStart = body.transform.position;
             Vector2 v = body.velocity;
             if (!body.isKinematic)
             {
@@ -200,7 +218,8 @@ namespace UnityEngine.StandIn
 
         private static Pair Test(Collider2D a, Collider2D b, Rigidbody2D ra, Rigidbody2D rb)
         {
-            if ((ra == null && rb == null) || ReferenceEquals(ra, rb))
+            if ((ra == null && rb == null) || ReferenceEquals(ra, rb)
+                || Physics2D.IgnoredLayers.Contains((Math.Min(a.gameObject.layer, b.gameObject.layer), Math.Max(a.gameObject.layer, b.gameObject.layer))))
             {
                 return null;
             }
@@ -222,17 +241,25 @@ namespace UnityEngine.StandIn
             var pair = new Pair { a = a, b = b, trigger = trigger };
             if (!trigger)
             {
-                pair.points = Resolve(boxA, boxB, ra, rb, dynamicA, dynamicB, overlapX, overlapY);
+                Vector3 moved = Moved(ra) - Moved(rb);
+                float wasX = overlapX - Math.Abs(moved.x), wasY = overlapY - Math.Abs(moved.y);
+                bool alongX = wasX <= Touch && wasY <= Touch ? wasX > wasY : wasY > Touch && wasX <= Touch || wasX > Touch && wasY > Touch && overlapX < overlapY;
+                pair.points = Resolve(boxA, boxB, ra, rb, dynamicA, dynamicB, overlapX, overlapY, alongX);
             }
             return pair;
         }
 
-        /* Pushes the dynamic side(s) out along the shallower axis, removes velocity into the contact, and returns the two ends
-           of the touching edge. */
-        private static ContactPoint2D[] Resolve(Bounds boxA, Bounds boxB, Rigidbody2D ra, Rigidbody2D rb, bool dynamicA, bool dynamicB,
-            float overlapX, float overlapY)
+        /* How far a body moved in this step. */
+        private static Vector3 Moved(Rigidbody2D body)
         {
-            bool alongX = overlapX < overlapY;
+            return body == null || body.isKinematic ? Vector3.zero : body.transform.position - body.stepStart;
+        }
+
+        /* Pushes the dynamic side(s) out along the given axis,
+           removes velocity into the contact, and returns the two ends of the touching edge. */
+        private static ContactPoint2D[] Resolve(Bounds boxA, Bounds boxB, Rigidbody2D ra, Rigidbody2D rb, bool dynamicA, bool dynamicB,
+            float overlapX, float overlapY, bool alongX)
+        {
             float sign = (alongX ? boxA.center.x < boxB.center.x : boxA.center.y < boxB.center.y) ? -1f : 1f;
             float depth = Math.Max(0f, alongX ? overlapX : overlapY);
             float shareA = dynamicA ? (dynamicB ? 0.5f : 1f) : 0f;

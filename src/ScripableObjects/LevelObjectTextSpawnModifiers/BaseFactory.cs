@@ -52,6 +52,7 @@ namespace Assets.Scripts.ScripableObjects.LevelObjectTextSpawnModifiers
 			 List<Action<GameObject>> onSpawnedActions)
 		{
 			var spawnPosX = ScaleConstant.StandardUnitToCurrentUnit(ObjectSize * 5.625f);
+			metaInfo.TotalHeight = Mathf.Max(metaInfo.TotalHeight, ObjectSize * ScaleConstant.CurrentScreenHeightUnit);
 
 			if (!dontSpawnPrefab)
 			{

@@ -2,13 +2,24 @@
  * Base of the modifiers a level object text is parsed into. All modifiers of one text sit in one
  * flat list and refer to each other by index: Init parses a modifier and its contents from the
  * text, records the modifier that follows it and adds what it parsed to the list; Invoke spawns or
- * changes level objects and then invokes the modifier that follows. The symbol parsers come with
- * the text format.
+ * changes level objects and then invokes the modifier that follows.
+ * A text is one row of level objects laid out from the screen's left edge, written as modifiers one
+ * after another, each a symbol and its bracketed contents (blanks between them are free):
+ *   B(T S)          BaseFactory: the object of type T and size S (fraction of the screen's width)
+ *   E(S)            EmptyWidthSpace: S of the screen's width left empty
+ *   I(mods)         IgnoreSpawnSpace: mods take no width
+ *   C(c)(mods)...   ChooseOneByChance: one of the mods, each after its chance c (0 to 1)
+ *   F(mods)(mods).. Flippable: the mods in order or reversed
+ *   +(mods)(mods).. EnableOne: one of the mods spawns; -(mods)(mods).. DisableOne: all but one do
+ * Objects written after I, + or - take no width. A row is as tall as its tallest object's cell,
+ * which takes its size S of the screen's height, e.g. "B(P 0.25) E(0.5) B(P 0.25)" is 2.5 tall.
  */
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Text;
 using Assets.Scripts.GameScripts.GameLogic.LevelLogic;
 using Assets.Scripts.Managers;
 using UnityEngine;
@@ -37,36 +48,86 @@ namespace Assets.Scripts.ScripableObjects.LevelObjectTextSpawnModifiers
 
 		protected string ParseSingleContentSymbol(StringReader reader)
 		{
-			throw new NotImplementedException();
+			SkipBlanks(reader);
+			reader.Read();
+			var content = new StringBuilder();
+			for (var depth = 1; ; )
+			{
+				var next = reader.Read();
+				depth += next == '(' ? 1 : next == ')' ? -1 : 0;
+				if (depth == 0 || next == -1)
+				{
+					return content.ToString();
+				}
+				content.Append((char)next);
+			}
 		}
 
 		protected List<string> ParseMultipleContentSymbol(StringReader reader)
 		{
-			throw new NotImplementedException();
+			var contents = new List<string>();
+			while (SkipBlanks(reader) == '(')
+			{
+				contents.Add(ParseSingleContentSymbol(reader));
+			}
+			return contents;
 		}
 
 		protected char ParseNextObjectType(StringReader reader)
 		{
-			throw new NotImplementedException();
+			SkipBlanks(reader);
+			return (char)reader.Read();
 		}
 
 		protected float ParseNextFloat(StringReader reader)
 		{
-			throw new NotImplementedException();
+			SkipBlanks(reader);
+			var number = new StringBuilder();
+			while (reader.Peek() != -1 && !char.IsWhiteSpace((char)reader.Peek()))
+			{
+				number.Append((char)reader.Read());
+			}
+			return float.Parse(number.ToString(), CultureInfo.InvariantCulture);
+		}
+
+		private static int SkipBlanks(StringReader reader)
+		{
+			while (reader.Peek() != -1 && char.IsWhiteSpace((char)reader.Peek()))
+			{
+				reader.Read();
+			}
+			return reader.Peek();
 		}
 
 		/// <summary>
 		/// Reads the next modifier symbol, creates that modifier and runs its Init; null when the
 		/// text is exhausted.
 		/// </summary>
-		protected LevelObjectTextSpawnModifier ParseNextModifierSymbol(
+		protected internal static LevelObjectTextSpawnModifier ParseNextModifierSymbol(
 			 List<LevelObjectTextSpawnModifier> modifiers,
 			 StringReader reader,
 			 ref int currentIndex,
 			 bool ignoreSpawnSpace,
 			 Dictionary<char, Dictionary<string, LevelObjectTextInfo>> prefabMap)
 		{
-			throw new NotImplementedException();
+			if (SkipBlanks(reader) == -1)
+			{
+				return null;
+			}
+			var symbol = (char)reader.Read();
+			LevelObjectTextSpawnModifier modifier = symbol switch
+			{
+				'B' => CreateInstance<BaseFactory>(),
+				'E' => CreateInstance<EmptyWidthSpace>(),
+				'I' => CreateInstance<IgnoreSpawnSpace>(),
+				'C' => CreateInstance<ChooseOneByChance>(),
+				'F' => CreateInstance<Flippable>(),
+				'+' => CreateInstance<EnableOne>(),
+				'-' => CreateInstance<DisableOne>(),
+				_ => throw new FormatException("Unknown level object text symbol " + symbol)
+			};
+			modifier.Init(modifiers, reader, ref currentIndex, ignoreSpawnSpace, prefabMap);
+			return modifier;
 		}
 
 		protected void ProcessParsedNextModifier(

@@ -272,6 +272,16 @@ namespace Assets.Scripts.GameScripts.GameLogic.LevelLogic
         }
 
         /// <summary>
+        /// The player character's collision with this object kills it unless the kill method is NoEffect.
+        /// </summary>
+        [GameScriptEvent(GameScriptEvent.OnPlayerCharacterEnterFallingObjectCollision)]
+        public void OnPlayerCharacterEnterFallingObjectCollision(GameObject playerCharacter)
+        {
+            if (CharacterKillMethod != KillMethod.NoEffect)
+                TriggerGameEvent(GameEvent.OnPlayerCharacterDie);
+        }
+
+        /// <summary>
         /// Hands HitCharacterSound to KAKAKAKA when the player character dies.
         /// </summary>
         [GameEvent(GameEvent.OnPlayerCharacterDie)]

@@ -125,6 +125,11 @@ namespace Assets.Scripts.GameScripts.GameLogic.LevelLogic
             this.TriggerGameEvent(GameEvent.OnPlayerCharacterIntroduced);
         }
 
+        public void OnPlayerCharacterDieAnimationFinished()
+        {
+            this.TriggerGameEvent(GameEvent.OnPlayerCharacterDieAnimationFinished);
+        }
+
         [GameScriptEvent(GameScriptEvent.ChangeCharacterSlipperiness)]
         public void ChangeCharacterSlipperiness(float force, float time)
         {

@@ -169,6 +169,9 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
 
             _backToMainMenu = true;
 
+            // Leaving ends the level and lifts the pause's time stop, so the loading screen's waits run.
+            GameplayLevelManager.Instance.LevelInProcess = false;
+            Time.timeScale = 1;
             GameManager.Instance.LoadLevel(GameConstants.Level.MainMenu);
         }
 

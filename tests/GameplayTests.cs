@@ -1,0 +1,180 @@
+using System.IO;
+using Assets.Scripts.Constants;
+using Assets.Scripts.GameScripts.GameLogic.LevelLogic;
+using Assets.Scripts.GameScripts.GameLogic.UI;
+using Assets.Scripts.Managers;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+using Difficulty = Assets.Scripts.Managers.GameplayLevelManager.LevelDifficulty;
+
+namespace Tests
+{
+    public class GameplayTests
+    {
+        /* A first-time player's start, run until the level is in process. */
+        static StringWriter StartLevel()
+        {
+            var trace = Start.Game(Start.NewDataFolder());
+            for (int i = 0; i < 1200 && !(GameplayLevelManager.Instance != null && GameplayLevelManager.Instance.LevelInProcess); i++)
+                EngineLoop.Frames(1);
+            Assert.True(GameplayLevelManager.Instance.LevelInProcess);
+            return trace;
+        }
+
+        static float Y(GameObject go)
+        {
+            return go.transform.position.y;
+        }
+
+        static void Place(Component c, float y)
+        {
+            c.transform.position = new Vector3(0, y, 0);
+        }
+
+        [Fact]
+        public void FallingObjectSpeedStepsByTheDifficultyAndCatchesUpWhenFarBehind()
+        {
+            StartLevel();
+            var manager = GameplayLevelManager.Instance;
+            var falling = Object.FindObjectOfType<FallingObject>();
+            var player = manager.PlayerCharacterGameObject;
+            Assert.Equal(3f, falling.SpeedChangeAmountInterval);
+            manager.SecondsSinceLevelStarted = -100;
+            EngineLoop.Frames(1);
+            for (float start = falling.FallingSpeed.Value, i = 0; falling.FallingSpeed.Value == start && i < 400; i++)
+                EngineLoop.Frames(1);
+
+            var ranges = new[]
+            {
+                (Difficulty.Easy, falling.EasyFallingSpeedMin, falling.EasyFallingSpeedMax),
+                (Difficulty.Medium, falling.MediumFallingSpeedMin, falling.MediumFallingSpeedMax),
+                (Difficulty.Hard, falling.HardFallingSpeedMin, falling.HardFallingSpeedMax),
+                (Difficulty.Insane, falling.InsaneFallingSpeedMin, falling.InsaneFallingSpeedMax)
+            };
+            foreach (var (difficulty, min, max) in ranges)
+            {
+                Assert.True(min > 0 && max >= min);
+                Place(falling, Y(player) + 20);
+                manager.CurrentDifficulty = difficulty;
+                float before = falling.FallingSpeed.Value;
+                int frames = 0;
+                while (falling.FallingSpeed.Value == before && frames < 400)
+                {
+                    EngineLoop.Frames(1);
+                    frames++;
+                }
+                float step = falling.FallingSpeed.Value - before;
+                Assert.InRange(step, min - 0.001f, max + 0.001f);
+                Assert.InRange(frames, 150, 200);
+            }
+
+            float target = falling.FallingSpeed.Value;
+            manager.SecondsSinceLevelStarted = 10;
+            Place(falling, Y(player) + 25);
+            EngineLoop.Frames(1);
+            Assert.Equal(target + 10, falling.FallingSpeed.Value, 0.01f);
+            Place(falling, Y(player) + 7);
+            EngineLoop.Frames(1);
+            Assert.Equal(target + 7, falling.FallingSpeed.Value, 0.3f);
+            Place(falling, Y(player) + 3);
+            EngineLoop.Frames(1);
+            Assert.Equal(target, falling.FallingSpeed.Value, 0.01f);
+        }
+
+        [Fact]
+        public void LevelManagerStepsTheDifficultyAtItsBeginTimesAndCountsDownToACoin()
+        {
+            var trace = StartLevel();
+            var manager = GameplayLevelManager.Instance;
+            Assert.Equal((20, 30, 45, 60, 80, 100), (manager.MediumBeginTimeMin, manager.MediumBeginTimeMax,
+                manager.HardBeginTimeMin, manager.HardBeginTimeMax, manager.InsaneBeginTimeMin, manager.InsaneBeginTimeMax));
+            Assert.Equal(Difficulty.Easy, manager.CurrentDifficulty);
+            Assert.InRange(manager.NextDifficultyTime, 20, 30);
+
+            var steps = new[] { (Difficulty.Medium, 45, 60), (Difficulty.Hard, 80, 100), (Difficulty.Insane, 80, 100) };
+            foreach (var (difficulty, nextMin, nextMax) in steps)
+            {
+                manager.SecondsSinceLevelStarted = manager.NextDifficultyTime;
+                EngineLoop.Frames(1);
+                Assert.Equal(difficulty, manager.CurrentDifficulty);
+                Assert.InRange(manager.NextDifficultyTime, nextMin, nextMax);
+                Assert.Contains("Event: OnLevelDifficultyChanged " + difficulty, trace.ToString());
+            }
+            manager.SecondsSinceLevelStarted = 1000;
+            EngineLoop.Frames(1);
+            Assert.Equal(Difficulty.Insane, manager.CurrentDifficulty);
+
+            manager.SecondsSinceLevelStarted = 0;
+            Object.FindObjectOfType<FallingObject>().transform.position = new Vector3(0, 100, 0);
+            Assert.Equal(0, manager.NextCoinSpawnCount);
+            Assert.Empty(Object.FindObjectsOfType<PlayerCollectible>());
+            var player = manager.PlayerCharacterGameObject;
+            player.transform.position += new Vector3(0, -26, 0);
+            EngineLoop.Frames(1);
+            Assert.InRange(manager.NextCoinSpawnCount, 1, 4);
+            for (int i = 0; i < 600 && Object.FindObjectsOfType<PlayerCollectible>().Length == 0; i++)
+                EngineLoop.Frames(1);
+            Assert.NotEmpty(Object.FindObjectsOfType<PlayerCollectible>());
+            Assert.True(manager.NextCoinSpawnCount <= 0);
+        }
+
+        [Fact]
+        public void PauseStopsTheLevelsTimeAndResumeRestartsIt()
+        {
+            StartLevel();
+            var manager = GameplayLevelManager.Instance;
+            var ui = Object.FindObjectOfType<GameplayUI>();
+
+            ui.ToogleGamePause();
+            float seconds = manager.SecondsSinceLevelStarted;
+            EngineLoop.Frames(60);
+            Assert.True(GameManager.GameIsPaused);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(ui.PauseScreenCanvasGameObject.activeSelf);
+            Assert.False(ui.PauseButton.activeSelf);
+            Assert.Equal(seconds, manager.SecondsSinceLevelStarted);
+
+            ui.ToogleGamePause();
+            EngineLoop.Frames(60);
+            Assert.False(GameManager.GameIsPaused);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(ui.PauseScreenCanvasGameObject.activeSelf);
+            Assert.True(ui.PauseButton.activeSelf);
+            Assert.InRange(manager.SecondsSinceLevelStarted - seconds, 0.9f, 1.1f);
+        }
+
+        [Fact]
+        public void BackToTheMainMenuFromThePauseScreenLoadsTheMainMenuBehindARunningLoadingScreen()
+        {
+            var trace = StartLevel();
+            var ui = Object.FindObjectOfType<GameplayUI>();
+            ui.ToogleGamePause();
+            EngineLoop.Frames(10);
+            int mark = trace.ToString().Length;
+
+            ui.BackToMainMenu();
+            EngineLoop.Frames(300);
+
+            Assert.Equal("MainMenu", EngineLoop.ActiveSceneName);
+            Assert.Equal(GameConstants.Level.MainMenu, GameManager.Instance.CurrentLevel);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Contains("Event: OnLoadingScreenIntroduced", trace.ToString().Substring(mark));
+        }
+
+        [Fact]
+        public void TutorialPanelShowsAtTheIntroductionAndStartGameHidesItWithoutASecondCharacter()
+        {
+            StartLevel();
+            var tutorial = Object.FindObjectOfType<TutorialUI>();
+            Assert.NotNull(tutorial);
+
+            tutorial.StartGame();
+            EngineLoop.Frames(10);
+
+            Assert.False(tutorial.gameObject.activeSelf);
+            Assert.Single(Object.FindObjectsOfType<PlayerCharacter>());
+            Assert.Single(Object.FindObjectsOfType<FallingObject>());
+        }
+    }
+}
