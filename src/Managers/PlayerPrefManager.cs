@@ -208,6 +208,7 @@ namespace Assets.Scripts.Managers
             CacheLevelBestRecords();
             CacheCoinAmount();
             CacheFreeGiftNumber();
+            _totalFreeGiftOpened = EncryptedPlayerPrefs.GetInt(TotalFreeGiftOpenedKey, 0);
             CacheLastOpenFreeGiftTime();
             FirstTimeAutoUnlock();
             // Ticks are stored as a string. When the key is absent, the current ticks are the
@@ -387,7 +388,7 @@ namespace Assets.Scripts.Managers
 
         public bool FirstTimeOnlyFreeGiftOneGot()
         {
-            return true;
+            return _firstTimeOnlyFreeGiftOneGot || EncryptedPlayerPrefs.GetInt(GotFirstTimeOnlyFreeGiftOneKey) == 1;
         }
 
         public void SetFirstTimeOnlyFreeGiftTwo()
@@ -631,9 +632,9 @@ namespace Assets.Scripts.Managers
         }
 
         /// <summary>
-        /// Performs the same lookup as UpdateLastOpenFreeGiftPastedSecondsCoroutine but stops
-        /// without a callback. If every server fails, _lastOpenFreeGiftPastedSeconds keeps its
-        /// previous value.
+        /// Performs the same lookup as UpdateLastOpenFreeGiftPastedSecondsCoroutine, stores the
+        /// server's time as the last open time and stops without a callback. If every server
+        /// fails, the time stays unknown and _lastOpenFreeGiftPastedSeconds keeps its previous value.
         /// </summary>
         private IEnumerator UpdateLastOpenFreeGiftTimeToNowCoroutine()
         {
@@ -673,6 +674,14 @@ namespace Assets.Scripts.Managers
 
                             if (parseYearResult && parseMonthResult && parseDayResult && parseHourResult && parseMinuteResult && parseSecondResult)
                             {
+                                _lastOpenFreeGiftTime = new DateTime(parsedYear, parsedMonth, parsedDay, parsedHour, parsedMinute, parsedSecond);
+                                EncryptedPlayerPrefs.SetInt(LastOpenFreeGiftTimeYearKey, parsedYear);
+                                EncryptedPlayerPrefs.SetInt(LastOpenFreeGiftTimeMonthKey, parsedMonth);
+                                EncryptedPlayerPrefs.SetInt(LastOpenFreeGiftTimeDayKey, parsedDay);
+                                EncryptedPlayerPrefs.SetInt(LastOpenFreeGiftTimeHourKey, parsedHour);
+                                EncryptedPlayerPrefs.SetInt(LastOpenFreeGiftTimeMinuteKey, parsedMinute);
+                                EncryptedPlayerPrefs.SetInt(LastOpenFreeGiftTimeSecondKey, parsedSecond);
+                                PlayerPrefs.Save();
                                 _lastOpenFreeGiftPastedSeconds = (int)(new DateTime(parsedYear, parsedMonth, parsedDay, parsedHour, parsedMinute, parsedSecond) - _lastOpenFreeGiftTime).TotalSeconds;
                                 yield break;
                             }
@@ -768,7 +777,7 @@ namespace Assets.Scripts.Managers
 
         public int GetCurrentFreeGiftNumber()
         {
-            return MaxFreeGift;
+            return _freeGiftNumber;
         }
 
         /// <summary>

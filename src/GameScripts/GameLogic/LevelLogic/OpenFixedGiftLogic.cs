@@ -23,6 +23,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.LevelLogic
             _lotteryStarted = false;
             _lotteryFinished = false;
             _lotteryScreenEnded = false;
+            GameManager.Instance.SceneFinishedInitialization = true;
         }
 
         protected override void Deinitialize()
@@ -80,6 +81,12 @@ namespace Assets.Scripts.GameScripts.GameLogic.LevelLogic
                     TriggerGameEvent(GameEvent.RevealCoinGift, _coinAmount);
                     break;
             }
+        }
+
+        [GameEvent(GameEvent.OnGiftLotteryPriceLoaded)]
+        public void OnGiftLotteryPriceLoaded()
+        {
+            TriggerGameEvent(GameEvent.StartOpenGiftAnimation, 2.0f);
         }
 
         [GameEvent(GameEvent.OnGiftLotteryFinished)]

@@ -42,6 +42,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
             _lotteryStarted = false;
             _lotteryFinished = false;
             _lotteryScreenEnded = false;
+            GameManager.Instance.SceneFinishedInitialization = true;
         }
 
         /// <summary>
@@ -73,6 +74,15 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
             PlayerPrefManager.Instance.ChangeCoinAmountBy(CoinsRewardsAmount);
             PlayerPrefManager.Instance.OpenFreeGift();
             this.TriggerGameEvent(GameEvent.RevealCoinGift, CoinsRewardsAmount);
+        }
+
+        /// <summary>
+        /// Called when [gift lottery price loaded].
+        /// </summary>
+        [GameEvent(GameEvent.OnGiftLotteryPriceLoaded)]
+        public void OnGiftLotteryPriceLoaded()
+        {
+            this.TriggerGameEvent(GameEvent.StartOpenGiftAnimation, 2.0f);
         }
 
         /// <summary>
