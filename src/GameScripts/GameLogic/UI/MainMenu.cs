@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using Assets.Scripts.Attributes;
 using Assets.Scripts.Constants;
 using Assets.Scripts.Managers;
 using Assets.Scripts.Utility;
@@ -138,16 +139,20 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
         private IEnumerator InitializeMenu()
         {
             yield return StartCoroutine(LoadLevelSelectionImages());
+            yield return StartCoroutine(LoadChracterBoxes());
             CharacterBoxesUIListInitialPosition = CharacterBoxesUIList.transform.parent.transform.position;
             CurrentSelectedBox.TriggerGameScriptEvent(GameScriptEvent.OnCharacterSelectionBoxChoosen);
             UpdateGiftCoinAmount();
+            UpdateFreeGift();
+            SelectSideButtons();
+            SelectionSideButtons();
             _menuInitialized = true;
             GameManager.Instance.SceneFinishedInitialization = true;
         }
 
         protected override void Deinitialize()
         {
-
+            BoxesCache.ForEach(Destroy);
         }
         protected void Update()
         {
@@ -445,6 +450,14 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
         #region Show Video
         public void WatchAd()
         {
+            AdsManager.Instance.ShowAds();
+        }
+
+        [GameEvent(GameEvent.OnAdsFinished)]
+        public void OnAdsFinished()
+        {
+            _startedNextScene = true;
+            GameManager.Instance.LoadLevel(GameConstants.Level.AdsCoinReward);
         }
         #endregion
         #region Social Media Likes
@@ -568,6 +581,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
                 LevelImages.Add(image);
             };
             CurrentSelectedLevelGameObjectIndex = LevelImages.FindIndex(i => i.name.StringToEnum<GameConstants.Level>() == CurrentSelectedLevel);
+            _levelImageMoveAmount = -CurrentSelectedLevelGameObjectIndex * _levelImageDistance;
         }
 
         public void SelectNextLevel()
