@@ -6,6 +6,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Assets.Scripts.Constants;
+using Layers = Assets.Scripts.Constants.LayerConstants.LayerMask;
 using Assets.Scripts.GameScripts;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -14,7 +15,7 @@ namespace Example
 {
     public static class Game
     {
-        public static void Start(string dataFolder, int? seed = null)
+        public static void Start(string dataFolder, int? seed = null, bool testing = false)
         {
             EngineLoop.Reset();
             Directory.CreateDirectory(dataFolder);
@@ -23,7 +24,10 @@ namespace Example
                 UnityEngine.Random.InitState(seed.Value);
             GameScript.GameEventTriggered -= Trace;
             GameScript.GameEventTriggered += Trace;
-            Scenes.Register();
+            // The project's physics settings: the falling object meets the player character alone.
+            for (int layer = 0; layer < 32; layer++)
+                Physics2D.IgnoreLayerCollision(Layers.FallingObject, layer, layer != Layers.PlayerCharacter);
+            Scenes.Register(testing);
             EngineLoop.Boot();
         }
 

@@ -13,20 +13,23 @@ namespace Example
         {
             string data = "save";
             int? seed = null;
+            bool testing = false;
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--data" && i + 1 < args.Length)
                     data = args[++i];
                 else if (args[i] == "--seed" && i + 1 < args.Length)
                     seed = int.Parse(args[++i], CultureInfo.InvariantCulture);
+                else if (args[i] == "--testing")
+                    testing = true;
                 else
                 {
-                    Console.Error.WriteLine("usage: example [--data DIR] [--seed N]");
+                    Console.Error.WriteLine("usage: example [--data DIR] [--seed N] [--testing]");
                     return 2;
                 }
             }
 
-            Game.Start(data, seed);
+            Game.Start(data, seed, testing);
             var commands = new Commands();
             string line;
             while ((line = Console.ReadLine()) != null)

@@ -3,6 +3,7 @@
  * designer would set. Build index 0 is the boot scene.
  */
 using Assets.Scripts.GameScripts.GameLogic.UI;
+using Assets.Scripts.GameScripts.GameLogic.Utility;
 using Assets.Scripts.Managers;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -13,16 +14,17 @@ namespace Example
 {
     public static class Scenes
     {
-        public static void Register()
+        public static void Register(bool testing = false)
         {
-            EngineLoop.RegisterScene("Boot", Boot);
+            EngineLoop.RegisterScene("Boot", () => Boot(testing));
             Gameplay.Register();
             Characters.Register();
             Menu.Register();
             Gifts.Register();
+            Testing.Register();
         }
 
-        static void Boot()
+        static void Boot(bool testing)
         {
             var camera = Go("Main Camera");
             camera.tag = "MainCamera";
@@ -52,6 +54,8 @@ namespace Example
                 ("LoadingScreenPanel", panel),
                 ("LoadingScreenLogo", logo),
                 ("LoadingScreenParticleSystem", particles));
+            if (testing)
+                Go("TestingToken").AddComponent<TestingToken>();
         }
     }
 }

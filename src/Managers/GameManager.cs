@@ -147,6 +147,10 @@ namespace Assets.Scripts.Managers
             {
                 _applicationStarted = true;
 
+                // A testing build's TestingToken has already asked for the testing menu.
+                if (GameObject.Find("TestingToken"))
+                    return;
+
                 // A player who has not played the tutorial goes straight to the DefaultLevel
                 // gameplay level with the SillyChicken character; everyone else gets the main menu
                 // behind a loading screen.
@@ -304,11 +308,11 @@ namespace Assets.Scripts.Managers
 
 
 
-            TriggerGameEvent(GameEvent.FinishLoadingScreen);
-
-            // Without a loading screen this raises OnLoadingScreenFinished directly, and its
-            // handler below lifts the pause set at the start of the load.
-            if (!playLoadingScreen)
+            // Without a loading screen this raises OnLoadingScreenFinished directly (asking the
+            // loading screen to finish would raise it twice), and its handler below lifts the pause.
+            if (playLoadingScreen)
+                TriggerGameEvent(GameEvent.FinishLoadingScreen);
+            else
                 TriggerGameEvent(GameEvent.OnLoadingScreenFinished);
 
             LoadingLevel = false;

@@ -15,6 +15,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
 
 		protected override void Initialize()
 		{
+			GameManager.Instance.SceneFinishedInitialization = true;
 			StartCoroutine(GoToMainEnumeratorMenu());
 		}
 

@@ -45,6 +45,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.Utility
 			_levels = Enum.GetValues(typeof(GameConstants.Level)).Cast<GameConstants.Level>().Where(l => GameManager.Instance.IsGamePlayerLevel(l)).ToList();
 
 			RefreshUI();
+			GameManager.Instance.SceneFinishedInitialization = true;
 		}
 
 		protected override void Deinitialize()
