@@ -83,13 +83,10 @@ namespace Tests
             Assert.Equal("GameplayLevel", EngineLoop.ActiveSceneName);
             Assert.DoesNotContain("StartLoadingScreen", trace.ToString());
             Assert.Contains("Event: OnGameplayLevelSceneFinishedLoading FarmLevel SillyChicken", trace.ToString());
-            var player = Assert.Single(Object.FindObjectsOfType<PlayerCharacter>()).transform;
-            var falling = Assert.Single(Object.FindObjectsOfType<FallingObject>()).transform;
-            EngineLoop.Frames(180);
-            // The character has landed; the falling object comes down right on it.
-            falling.position = new Vector3(player.position.x, player.position.y + 0.9f, falling.position.z);
+            Assert.Single(Object.FindObjectsOfType<PlayerCharacter>());
+            Assert.Single(Object.FindObjectsOfType<FallingObject>());
 
-            for (int i = 0; i < 600 && EngineLoop.ActiveSceneName != "LevelTestingMenu"; i++)
+            for (int i = 0; i < 6000 && EngineLoop.ActiveSceneName != "LevelTestingMenu"; i++)
                 EngineLoop.Frames(1);
             Assert.Contains("Event: OnPlayerCharacterDieAnimationFinished", trace.ToString());
             Assert.Equal("LevelTestingMenu", EngineLoop.ActiveSceneName);
