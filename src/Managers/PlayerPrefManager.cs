@@ -113,7 +113,8 @@ namespace Assets.Scripts.Managers
         public bool Cheat;
 
         /// <summary>
-        /// Ticks taken from DateTime.Now, which is local time, as saved by SetLastPlayTime.
+        /// Ticks taken from DateTime.Now, which is local time, of the play before the one
+        /// SetLastPlayTime last saved.
         /// </summary>
         private long _lastPlayTime;
         private int _currentRewardScore;
@@ -249,12 +250,12 @@ namespace Assets.Scripts.Managers
         }
 
         /// <summary>
-        /// The field and the stored value each read DateTime.Now separately, so they can differ by
-        /// a few ticks. GetLastPlayTime returns the field.
+        /// Saves now, while the field keeps the previous play's time, so the score screen at the
+        /// end of this run can tell how long the player was away. GetLastPlayTime returns the field.
         /// </summary>
         public void SetLastPlayTime()
         {
-            _lastPlayTime = System.DateTime.Now.Ticks;
+            _lastPlayTime = Convert.ToInt64(EncryptedPlayerPrefs.GetString(LastPlayedTimeKey, DateTime.Now.Ticks.ToString()));
             EncryptedPlayerPrefs.SetString(LastPlayedTimeKey, System.DateTime.Now.Ticks.ToString());
         }
 
