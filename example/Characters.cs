@@ -1,18 +1,24 @@
 /*
  * The player character prefabs, composed as in the editor: the body (sprite, box collider, physics body, motor,
- * effect caster with its collision and trigger finders, the falling object hit box, the clip stand-in) and under
- * it the effect triggers: gravity pulling it down each physics step, and a tap on either side of it pushing it
- * that way, with one push for midair and one for a platform. The movement values are the character's entry in
- * PlayerCharacters.json, which PlayerCharacter reads into the effects' GameValues.
+ * effect caster with its collision and trigger finders, the falling object hit box, the animator with its bridge,
+ * the clip stand-in) and under it the effect triggers: gravity pulling it down each physics step, and the steering,
+ * one push left and one right for midair and the same for a platform. The movement values are the character's
+ * entry in PlayerCharacters.json, which PlayerCharacter reads into the pushes' GameValues.
+ * Steering: most characters tap left or right of themselves; BabyChicken taps a screen half (the HUD strip and the
+ * other half are block boxes) and holds anywhere in midair to flutter; PixelatedChicken double taps a screen half;
+ * OldChicken and ChickenInASheep hold a side, pushing again each cooldown; PartyChicken double taps to hop off a
+ * platform; RainbowChicken swipes to dive. Specials: AngryChicken's stun boost, and the camera filters of
+ * NerdyChicken, RainbowChicken, OldChicken and PixelatedChicken.
  */
+using System;
 using System.Collections.Generic;
-using Assets.Scripts.Constants;
 using Assets.Scripts.GameScripts.GameLogic.Effect.CasterTargetFinder;
 using Assets.Scripts.GameScripts.GameLogic.Effect.Effect;
 using Assets.Scripts.GameScripts.GameLogic.Effect.EffectCaster;
 using Assets.Scripts.GameScripts.GameLogic.Effect.EffectTrigger;
 using Assets.Scripts.GameScripts.GameLogic.Effect.EffectTrigger.TriggerCondition;
 using Assets.Scripts.GameScripts.GameLogic.LevelLogic;
+using Assets.Scripts.GameScripts.GameLogic.LevelLogic.Specials;
 using Assets.Scripts.GameScripts.GameLogic.Motor;
 using Assets.Scripts.GameScripts.GameLogic.PhysicsBody;
 using Assets.Scripts.GameScripts.GameLogic.PlayerInput;
@@ -23,18 +29,70 @@ using Assets.Scripts.Utility.GameValue;
 using UnityEngine;
 using UnityEngine.StandIn;
 using static Example.Compose;
+using Box = Assets.Scripts.GameScripts.GameLogic.PlayerInput.TouchInput.InputBlockBox;
+using Character = Assets.Scripts.Constants.GameConstants.PlayerCharacter;
+using CasterEvent = Assets.Scripts.GameScripts.GameLogic.Effect.EffectCaster.EffectCaster.EffectCasterEventType;
 
 namespace Example
 {
     public static class Characters
     {
+        static readonly Box Hud = new Box { XMin = 0, XMax = 1, YMin = 0.9f, YMax = 1 };
+
         public static void Register()
         {
-            EngineLoop.RegisterResource("Prefabs/PlayerCharacters/SillyChicken", () => Character(GameConstants.PlayerCharacter.SillyChicken));
+            foreach (Character label in Enum.GetValues(typeof(Character)))
+            {
+                if (label != Character.Random)
+                    EngineLoop.RegisterResource(GameplayLevelManager.CharacterPrefabFolderPath + label, () => Make(label));
+            }
         }
 
-        /* A character's prefab root; a character with more parts adds them to it. */
-        public static GameObject Character(GameConstants.PlayerCharacter label)
+        static GameObject Make(Character label)
+        {
+            GameObject body;
+            if (label == Character.BabyChicken)
+                body = Steered(label, go => ScreenTap(go, new Box { XMin = 0.5f, XMax = 1, YMin = 0, YMax = 1 }),
+                    go => ScreenTap(go, new Box { XMin = 0, XMax = 0.5f, YMin = 0, YMax = 1 }));
+            else if (label == Character.PixelatedChicken)
+                body = Steered(label, TapTwice<LeftHalfScreenDoubleTap>, TapTwice<RightHalfScreenDoubleTap>);
+            else if (label == Character.OldChicken || label == Character.ChickenInASheep)
+                body = Steered(label, Hold<HoldPressLeftScreen>, Hold<HoldPressRightScreen>);
+            else
+                body = Steered(label, go => Detector<LeftHalfScreenTap>(go, 0.1f), go => Detector<RightHalfScreenTap>(go, 0.1f));
+
+            switch (label)
+            {
+                case Character.AngryChicken:
+                    var fire = body.AddComponent<AudioSource>();
+                    fire.clip = new AudioClip { name = "AngryChickenFire" };
+                    Add<AngryChicken>(body, ("PlayerCharacter", body.GetComponent<PlayerCharacter>()), ("AngryDuration", 5f), ("FireSoundSource", fire));
+                    break;
+                case Character.NerdyChicken:
+                    Add<NerdyChickenEffect>(body);
+                    break;
+                case Character.RainbowChicken:
+                    Add<Rainbow>(body);
+                    Push<RigidPushDown>(Trigger(body, "SwipeDive", go => Detector<Swipe>(go, 0.5f), CasterEvent.CharacterOnPlatform), 20f, 0.3f);
+                    break;
+                case Character.OldChicken:
+                    Add<Old>(body);
+                    break;
+                case Character.PixelatedChicken:
+                    Add<PixelatedEffect>(body);
+                    break;
+                case Character.BabyChicken:
+                    Push<RigidPushUp>(Trigger(body, "HoldFlutter", Hold<HoldPress>, CasterEvent.CharacterOnPlatform), 6f, 0.2f);
+                    break;
+                case Character.PartyChicken:
+                    Push<RigidPushUp>(Trigger(body, "DoubleTapHop", TapTwice<DoubleTap>, CasterEvent.CharacterInMidAir), 50f, 0.25f);
+                    break;
+            }
+            return body;
+        }
+
+        /* A character's prefab root, steered by the given left and right detectors. */
+        static GameObject Steered(Character label, Func<GameObject, TouchInput> left, Func<GameObject, TouchInput> right)
         {
             var body = Go(label.ToString());
             body.tag = "Player";
@@ -45,12 +103,13 @@ namespace Example
             Add<RigidMotor>(body);
             Add<EffectCaster>(body);
             foreach (var finder in new[] { typeof(CollisionEnterFinder), typeof(CollisionStayFinder), typeof(CollisionExitFinder),
-                typeof(TriggerEnterFinder), typeof(TriggerStayFinder) })
+                typeof(TriggerEnterFinder), typeof(TriggerStayFinder), typeof(TriggerExitFinder) })
             {
                 var component = body.AddComponent(finder);
                 Set(component, "TargetTags", new List<string> { "Platform", "FallingObject" });
                 Set(component, "FinderCollectionMethod", EffectCasterTargetFinder.FinderCollectionType.ChangeFirstTarget);
             }
+            Add<AnimatorBridge>(body);
             Add<ClipStandIn>(body);
 
             var hitBox = Go("FallingObjectHitBox", body);
@@ -69,10 +128,10 @@ namespace Example
                 ("MaxGravity", maxGravity), ("Acceleration", acceleration));
             Effects(gravity, pull);
 
-            var midAirLeft = Push<LeftHalfScreenTap, RigidPushLeft>(body, "MidAirPushLeft", EffectCaster.EffectCasterEventType.CharacterOnPlatform);
-            var midAirRight = Push<RightHalfScreenTap, RigidPushRight>(body, "MidAirPushRight", EffectCaster.EffectCasterEventType.CharacterOnPlatform);
-            var platformLeft = Push<LeftHalfScreenTap, RigidPushLeft>(body, "PlatformPushLeft", EffectCaster.EffectCasterEventType.CharacterInMidAir);
-            var platformRight = Push<RightHalfScreenTap, RigidPushRight>(body, "PlatformPushRight", EffectCaster.EffectCasterEventType.CharacterInMidAir);
+            var midAirLeft = Push<RigidPushLeft>(Trigger(body, "MidAirPushLeft", left, CasterEvent.CharacterOnPlatform));
+            var midAirRight = Push<RigidPushRight>(Trigger(body, "MidAirPushRight", right, CasterEvent.CharacterOnPlatform));
+            var platformLeft = Push<RigidPushLeft>(Trigger(body, "PlatformPushLeft", left, CasterEvent.CharacterInMidAir));
+            var platformRight = Push<RigidPushRight>(Trigger(body, "PlatformPushRight", right, CasterEvent.CharacterInMidAir));
 
             Add<PlayerCharacter>(body,
                 ("FootBasePosition", foot), ("BodyCenterPosition", body), ("CharacterLabel", label),
@@ -85,26 +144,61 @@ namespace Example
             return body;
         }
 
-        /* A tap on one side pushes the character that way while the level runs and the caster has no `blockedBy` event. */
-        static (GameValue Speed, GameValue Time) Push<TInput, TPush>(GameObject body, string name, EffectCaster.EffectCasterEventType blockedBy)
-            where TInput : TouchInput where TPush : ApplyToTargetsEffect
+        /* A trigger under the body that its detector sets off while the level runs and the caster has no `blockedBy` event. */
+        static GameObject Trigger(GameObject body, string name, Func<GameObject, TouchInput> input, CasterEvent blockedBy)
         {
             var go = Go(name, body);
             var trigger = Add<PlayerInputTrigger>(go);
             Add<GamePlayLevelInProcess>(go);
             Add<CasterEventCountLessThan>(go, ("EventType", blockedBy), ("Count", 1));
-            var input = Add<TInput>(go, ("CoolDownTimeDispatcher", Add<TimeDispatcher>(go)));
-            trigger.PlayerInputs = new List<PlayerInput> { input };
-            GameValue speed = Value(go), time = Value(go);
-            var push = Add<TPush>(go, ("ApplyTargetType", ApplyToTargetsEffect.TargetType.Caster), ("Speed", speed), ("PushTime", time),
-                ("EasingType", EasingType.Linear), ("EasingCurve", EasingCurve.Out), ("Reverse", true));
-            Effects(go, push);
-            return (speed, time);
+            trigger.PlayerInputs = new List<PlayerInput> { input(go) };
+            return go;
         }
 
-        static GameValue Value(GameObject go)
+        static T Detector<T>(GameObject go, float coolDown) where T : TouchInput
         {
-            return go.AddComponent<GameValue>();
+            var input = Add<T>(go);
+            input.CoolDownTimeDispatcher = Add<TimeDispatcher>(go, ("TimeInterval", coolDown));
+            return input;
+        }
+
+        static TouchInput ScreenTap(GameObject go, Box otherHalf)
+        {
+            var tap = Detector<Tap>(go, 0.1f);
+            tap.InputBlockBoxes = new List<Box> { Hud, otherHalf };
+            return tap;
+        }
+
+        static TouchInput TapTwice<T>(GameObject go) where T : DoubleTap
+        {
+            var doubleTap = Detector<T>(go, 0.2f);
+            doubleTap.TapBufferTimeDispatcher = go.AddComponent<TimeDispatcher>();
+            doubleTap.TapBufferTimeDispatcher.TimeInterval = 0.3f;
+            return doubleTap;
+        }
+
+        static TouchInput Hold<T>(GameObject go) where T : HoldPress
+        {
+            var hold = Detector<T>(go, 0.15f);
+            hold.InputBlockBoxes = new List<Box> { Hud };
+            return hold;
+        }
+
+        /* The trigger's push of the caster, eased down from full speed; a character's own pushes take their values from its json. */
+        static (GameValue Speed, GameValue Time) Push<TPush>(GameObject go, float speed = 0, float time = 0) where TPush : ApplyToTargetsEffect
+        {
+            GameValue speedValue = Value(go, speed), timeValue = Value(go, time);
+            var push = Add<TPush>(go, ("ApplyTargetType", ApplyToTargetsEffect.TargetType.Caster), ("Speed", speedValue), ("PushTime", timeValue),
+                ("EasingType", EasingType.Linear), ("EasingCurve", EasingCurve.Out), ("Reverse", true));
+            Effects(go, push);
+            return (speedValue, timeValue);
+        }
+
+        static GameValue Value(GameObject go, float value = 0)
+        {
+            var gameValue = go.AddComponent<GameValue>();
+            gameValue.Value = gameValue.InitialValue = value;
+            return gameValue;
         }
 
         static void Effects(GameObject trigger, params Effect[] effects)

@@ -1,7 +1,7 @@
 /*
  * The GameplayLevel scene (camera, HUD, pause, score and tutorial screens) and the prefabs it loads per level: the level
- * manager, the background, the falling object, plus the score record line, the plain platform and the coin. Art is blank:
- * a sprite is a one-unit box scaled by its transform.
+ * manager, the background, the falling object, plus the score record line, the plain platform and the coin (the other level
+ * objects are in LevelObjects.cs). Art is blank: a sprite is a one-unit box scaled by its transform.
  */
 using System.Collections.Generic;
 using Assets.Scripts.Constants;
@@ -10,12 +10,14 @@ using Assets.Scripts.GameScripts.GameLogic.Effect.CasterTargetFinder;
 using Assets.Scripts.GameScripts.GameLogic.Effect.Effect;
 using Assets.Scripts.GameScripts.GameLogic.Effect.EffectCaster;
 using Assets.Scripts.GameScripts.GameLogic.Effect.EffectTrigger;
+using Assets.Scripts.GameScripts.GameLogic.Effect.EffectTrigger.TriggerCondition;
 using Assets.Scripts.GameScripts.GameLogic.LevelLogic;
 using Assets.Scripts.GameScripts.GameLogic.Motor;
 using Assets.Scripts.GameScripts.GameLogic.ParticleEffect;
 using Assets.Scripts.GameScripts.GameLogic.PhysicsBody;
 using Assets.Scripts.GameScripts.GameLogic.UI;
 using Assets.Scripts.GameScripts.GameLogic.Utility;
+using Assets.Scripts.GameScripts.GameViews;
 using Assets.Scripts.Managers;
 using Assets.Scripts.Utility.GameValue;
 using UnityEngine;
@@ -39,6 +41,7 @@ namespace Example
             EngineLoop.RegisterScene("GameplayLevel", Scene);
             EngineLoop.RegisterResource(PlainPlatformPath, PlainPlatform);
             EngineLoop.RegisterResource(CoinPath, Coin);
+            LevelObjects.Register();
             EngineLoop.RegisterResource(GameplayLevelManager.ScoreRecordLinePrefabPath, () => Sprite("ScoreRecordLine", null, Vector3.zero, new Vector3(5.625f, 0.05f, 1)));
             foreach (var level in Levels)
             {
@@ -114,7 +117,7 @@ namespace Example
                 ("Level", level),
                 ("InitialLevelObjectSpawningThreads", LevelTexts.InitialThreads(level)),
                 ("LevelObjectSpawningThreads", LevelTexts.Threads(level)),
-                ("LevelObjectTextInfos", new List<LevelObjectTextInfo> { ((GameObject)Resources.Load(PlainPlatformPath)).GetComponent<LevelObjectTextInfo>() }),
+                ("LevelObjectTextInfos", LevelObjects.TextInfos()),
                 ("CoinFactory", coinFactory));
             var particles = Add<GameplayCharacterParticleSystemManager>(Go("ParticleSystemManager", manager));
             foreach (var name in new[] { "LandingDust", "MovingDust", "BurnParticle", "ElectricShock", "Freeze", "GenericHit", "MovingWind", "Speedy", "OnFire" })
@@ -122,12 +125,22 @@ namespace Example
             return manager;
         }
 
-        /* The collector rides here because the game parents the background to the camera: it takes back what rises above the screen. */
+        /* The collector rides here because the game parents the background to the camera: it takes back what rises above the screen.
+           The props are scattered and sized anew each load. */
         static GameObject Background(Level level)
         {
             var background = Go(level + "Background");
-            Sprite("Backdrop", background, new Vector3(0, 0, 20), new Vector3(5.625f, 10, 1)).GetComponent<SpriteRenderer>().color = level == Level.DefaultLevel
+            var backdrop = Sprite("Backdrop", background, new Vector3(0, 0, 20), new Vector3(5.625f, 10, 1));
+            backdrop.GetComponent<SpriteRenderer>().color = level == Level.DefaultLevel
                 ? new Color(0.6f, 0.8f, 1f) : level == Level.LEDLevel ? new Color(0.1f, 0.1f, 0.2f) : new Color(0.7f, 0.9f, 0.5f);
+            backdrop.AddComponent<WidthScaledSpriteGameView>();
+            for (int i = 0; i < 3; i++)
+            {
+                var prop = Sprite("Prop" + i, background, new Vector3(0, 3 - 3 * i, 15), new Vector3(1, 0.5f, 1));
+                prop.AddComponent<BackgroundPropScaling>();
+                Add<RandomShiftPositionOnInitialized>(prop, ("XScreenPercentageMin", -0.4f), ("XScreenPercentageMax", 0.4f),
+                    ("YScreenPercentageMin", -0.1f), ("YScreenPercentageMax", 0.1f));
+            }
             var collector = Go("LevelPrefabCollector", background);
             collector.transform.localPosition = new Vector3(0, 30, 10);
             collector.transform.localScale = new Vector3(10, 2, 1);
@@ -144,6 +157,11 @@ namespace Example
             falling.AddComponent<FallingObjectPhysicsBody>();
             falling.AddComponent<RigidMotor>();
             falling.AddComponent<EffectCaster>();
+            // Its body meets the player character alone; its sensor, on the default layer, finds the platforms it passes through.
+            var sensor = Go("PlatformSensor", falling);
+            sensor.AddComponent<BoxCollider2D>().isTrigger = true;
+            Add<TriggerEnterFinder>(falling, ("TargetTags", new List<string> { "Platform" }),
+                ("FinderCollectionMethod", EffectCasterTargetFinder.FinderCollectionType.ChangeFirstTarget));
             var mover = Go("MoveDown", falling);
             var speed = Add<GameValue>(mover);
             var moveDown = Add<RigidMoveDown>(mover, ("Speed", speed), ("ApplyTargetType", ApplyToTargetsEffect.TargetType.Caster));
@@ -165,6 +183,7 @@ namespace Example
             var platform = Sprite("PlainPlatform", null, Vector3.zero, new Vector3(5.625f * 0.25f, 0.3f, 1));
             platform.tag = "Platform";
             platform.AddComponent<BoxCollider2D>();
+            platform.AddComponent<WidthScaledSpriteGameView>();
             Add<Platform>(platform,
                 ("CoinSpawnable", true),
                 ("UseLandingParticle", true), ("LandingParticleEmission", 1f), ("LandingParticleTime", 1f),
@@ -187,9 +206,11 @@ namespace Example
             var effects = new List<Effect>
             {
                 Add<TriggerOnPlayerCollectedCoin>(collected, ("CoinAmount", 1)),
+                Add<PlayCharacterSoundEffect>(collected, ("SoundEffect", CharacterSoundEffect.CoinCollected)),
                 Add<DestroyTarget>(collected, ("ApplyTargetType", ApplyToTargetsEffect.TargetType.Caster))
             };
-            Add<OnPlayerCharacterGetCollectibleTrigger>(collected, ("_effects", effects), ("_effectsOrder", new List<int> { 0, 1 }));
+            Add<OnPlayerCharacterGetCollectibleTrigger>(collected, ("_effects", effects), ("_effectsOrder", new List<int> { 0, 0, 1 }));
+            Add<OneTimeOnlyPerTargetFirstTarget>(collected);
             return coin;
         }
 
@@ -201,7 +222,7 @@ namespace Example
             return particle;
         }
 
-        static GameObject Sprite(string name, GameObject parent, Vector3 position, Vector3 scale)
+        internal static GameObject Sprite(string name, GameObject parent, Vector3 position, Vector3 scale)
         {
             var go = Go(name, parent);
             go.transform.localPosition = position;
@@ -238,7 +259,7 @@ namespace Example
             return image;
         }
 
-        static AudioClip Clip(string name)
+        internal static AudioClip Clip(string name)
         {
             return new AudioClip { name = name };
         }

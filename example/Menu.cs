@@ -35,6 +35,7 @@ namespace Example
             Add<RectTransform>(box, ("sizeDelta", new Vector2(250, 250)));
             box.AddComponent<Image>();
             Add<CharacterSelectionBox>(box, ("Character", character));
+            Add<Assets.Scripts.GameScripts.GameLogic.Utility.AnimatorBridge>(box);
             return box;
         }
 

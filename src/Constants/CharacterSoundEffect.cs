@@ -6,5 +6,6 @@ namespace Assets.Scripts.Constants
 {
     public enum CharacterSoundEffect
     {
+        CoinCollected,
     }
 }

@@ -282,6 +282,16 @@ namespace Assets.Scripts.GameScripts.GameLogic.LevelLogic
         }
 
         /// <summary>
+        /// A platform this object's trigger finder finds hears that the falling object entered it.
+        /// </summary>
+        [GameScriptEvent(GameScriptEvent.OnTargetFoundTriggerEnter)]
+        public void OnTargetFoundTriggerEnter(Collider2D col)
+        {
+            if (col.gameObject.tag == "Platform")
+                col.gameObject.TriggerGameScriptEvent(GameScriptEvent.OnFallingObjectEnterPlatform, gameObject);
+        }
+
+        /// <summary>
         /// Hands HitCharacterSound to KAKAKAKA when the player character dies.
         /// </summary>
         [GameEvent(GameEvent.OnPlayerCharacterDie)]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Attributes;
 using Assets.Scripts.Constants;
@@ -55,6 +56,8 @@ namespace Assets.Scripts.GameScripts.GameLogic.LevelLogic
 
         private bool _onPlatform = false;
 
+        private readonly HashSet<GameObject> _platformsUnderfoot = new HashSet<GameObject>();
+
         public float WidthExtraUnits;
 
         public float LandingParticleMultipler = 1.0f;
@@ -110,6 +113,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.LevelLogic
         protected override void Initialize()
         {
             this._onPlatform = false;
+            this._platformsUnderfoot.Clear();
             this.PlayerCharacterPhysicsBody = this.GetComponent<PlayerCharacterPhysicsBody>();
         }
 
@@ -158,6 +162,11 @@ namespace Assets.Scripts.GameScripts.GameLogic.LevelLogic
                 this.TriggerGameScriptEvent(GameScriptEvent.OnPlayerCharacterEnterPlatform, col, col.gameObject, this);
 
                 this._onPlatform = true;
+                if (!this._platformsUnderfoot.Add(col.gameObject) || this._platformsUnderfoot.Count > 1)
+                {
+                    return;
+                }
+
                 this.TriggerGameScriptEvent(GameScriptEvent.UnregisterEffectCasterEvent,
                     EffectCaster.EffectCasterEventType.CharacterInMidAir);
                 this.TriggerGameScriptEvent(GameScriptEvent.RegisterEffectCasterEvent,
@@ -180,10 +189,14 @@ namespace Assets.Scripts.GameScripts.GameLogic.LevelLogic
                 return;
             }
 
-            if (this._onPlatform && col.gameObject.tag == "Platform")
+            if (this._platformsUnderfoot.Remove(col.gameObject))
             {
                 col.gameObject.TriggerGameScriptEvent(GameScriptEvent.OnPlayerCharacterLeavePlatform, col, this.gameObject, this);
                 this.TriggerGameScriptEvent(GameScriptEvent.OnPlayerCharacterLeavePlatform, col, col.gameObject, this);
+                if (this._platformsUnderfoot.Count > 0)
+                {
+                    return;
+                }
 
                 this._onPlatform = false;
                 this.TriggerGameScriptEvent(GameScriptEvent.SetAnimatorBoolState, "Midair", true);

@@ -1,7 +1,9 @@
 /*
  * Effect that deactivates each selected object, and its children with it, while leaving it in the
- * scene.
+ * scene. The object hears OnObjectDisabled first, so its physics body turns its colliders off.
  */
+using Assets.Scripts.Constants;
+using Assets.Scripts.Utility;
 using UnityEngine;
 
 namespace Assets.Scripts.GameScripts.GameLogic.Effect.Effect
@@ -15,6 +17,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.Effect.Effect
 
         protected override void ApplyToTarget(GameObject target)
         {
+            target.TriggerGameScriptEvent(GameScriptEvent.OnObjectDisabled);
             target.SetActive(false);
         }
     }
