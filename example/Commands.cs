@@ -120,6 +120,7 @@ namespace Example
             var component = Live(typeName);
             if (component == null)
                 return;
+            EngineLoop.Print(typeName + ".position = " + component.transform.position);
             foreach (var member in component.GetType().GetMembers(BindingFlags.Instance | BindingFlags.Public))
             {
                 if (member.DeclaringType.Assembly == typeof(Object).Assembly && !(component.GetType().Assembly == typeof(Object).Assembly && member.DeclaringType == component.GetType()))

@@ -151,7 +151,7 @@ namespace Example
 
         static GameObject Falling(Level level)
         {
-            var falling = Sprite(level + "FallingObject", null, Vector3.zero, new Vector3(2, 1.2f, 1));
+            var falling = Sprite(level + "FallingObject", null, Vector3.zero, new Vector3(6, 1.2f, 1));
             falling.tag = "FallingObject";
             falling.AddComponent<BoxCollider2D>();
             falling.AddComponent<FallingObjectPhysicsBody>();

@@ -77,6 +77,7 @@ namespace Example
             Button(settingPanel, "ContactSupportButton", "ContactSupport");
 
             var giftButton = Button(canvas, "MiddleGiftButton");
+            Add<Assets.Scripts.GameScripts.GameLogic.Utility.AnimatorBridge>(giftButton);
 
             Add<MainMenu>(canvas,
                 ("MainMenuCanvas", canvas),
