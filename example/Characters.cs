@@ -126,7 +126,7 @@ namespace Example
             Add<UpdateEffectTrigger>(gravity);
             var pull = Add<PlayerCharacterGravityEffect>(gravity, ("CurrentGravity", currentGravity), ("BaseGravity", baseGravity),
                 ("MaxGravity", maxGravity), ("Acceleration", acceleration));
-            Effects(gravity, pull);
+            Effects(gravity, (0, pull));
 
             var midAirLeft = Push<RigidPushLeft>(Trigger(body, "MidAirPushLeft", left, CasterEvent.CharacterOnPlatform));
             var midAirRight = Push<RigidPushRight>(Trigger(body, "MidAirPushRight", right, CasterEvent.CharacterOnPlatform));
@@ -190,21 +190,8 @@ namespace Example
             GameValue speedValue = Value(go, speed), timeValue = Value(go, time);
             var push = Add<TPush>(go, ("ApplyTargetType", ApplyToTargetsEffect.TargetType.Caster), ("Speed", speedValue), ("PushTime", timeValue),
                 ("EasingType", EasingType.Linear), ("EasingCurve", EasingCurve.Out), ("Reverse", true));
-            Effects(go, push);
+            Effects(go, (0, push));
             return (speedValue, timeValue);
-        }
-
-        static GameValue Value(GameObject go, float value = 0)
-        {
-            var gameValue = go.AddComponent<GameValue>();
-            gameValue.Value = gameValue.InitialValue = value;
-            return gameValue;
-        }
-
-        static void Effects(GameObject trigger, params Effect[] effects)
-        {
-            Set(trigger.GetComponent<EffectTrigger>(), "_effects", new List<Effect>(effects));
-            Set(trigger.GetComponent<EffectTrigger>(), "_effectsOrder", new List<int>(new int[effects.Length]));
         }
     }
 }

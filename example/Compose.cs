@@ -1,10 +1,15 @@
 /*
  * The few helpers the scene builders compose with: an object under a parent, a component with the
- * field values a designer would set in the inspector.
+ * field values a designer would set in the inspector, a game value, an effect trigger's effects.
  */
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
+using Assets.Scripts.GameScripts.GameLogic.Effect.EffectTrigger;
+using Assets.Scripts.Utility.GameValue;
 using UnityEngine;
+using Effect = Assets.Scripts.GameScripts.GameLogic.Effect.Effect.Effect;
 
 namespace Example
 {
@@ -27,6 +32,21 @@ namespace Example
             foreach (var field in fields)
                 Set(component, field.Name, field.Value);
             return component;
+        }
+
+        public static GameValue Value(GameObject go, float value = 0)
+        {
+            var gameValue = go.AddComponent<GameValue>();
+            gameValue.Value = gameValue.InitialValue = value;
+            return gameValue;
+        }
+
+        /// <summary>Adds effects to the object's EffectTrigger, each with its order.</summary>
+        public static void Effects(GameObject go, params (int Order, Effect Effect)[] effects)
+        {
+            var trigger = go.GetComponent<EffectTrigger>();
+            trigger._effects = (trigger._effects ?? new List<Effect>()).Concat(effects.Select(e => e.Effect)).ToList();
+            trigger._effectsOrder = (trigger._effectsOrder ?? new List<int>()).Concat(effects.Select(e => e.Order)).ToList();
         }
 
         public static void Set(object target, string name, object value)

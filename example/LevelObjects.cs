@@ -185,13 +185,6 @@ namespace Example
         }
 
         /* Adds effects to the trigger's list with their order: an order starts when the ones before it have finished. */
-        static void Effects(GameObject go, params (int Order, Effect Effect)[] effects)
-        {
-            var trigger = go.GetComponent<EffectTrigger>();
-            trigger._effects = (trigger._effects ?? new List<Effect>()).Concat(effects.Select(e => e.Effect)).ToList();
-            trigger._effectsOrder = (trigger._effectsOrder ?? new List<int>()).Concat(effects.Select(e => e.Order)).ToList();
-        }
-
         /* The caster shrinks to nothing and, once shrunk, is disabled. */
         static void Break(GameObject trigger, int order)
         {
@@ -214,11 +207,6 @@ namespace Example
             if (clip != null)
                 Set(stun, "ShockClip", clip);
             return stun;
-        }
-
-        static GameValue Value(GameObject go, float value)
-        {
-            return Fresh<GameValue>(go, ("Value", value), ("InitialValue", value));
         }
 
         /* A component of its own even if the object holds one of the kind already. */
