@@ -26,6 +26,16 @@ namespace Example
             return go;
         }
 
+        /// <summary>The scene's main camera, looking at the origin.</summary>
+        public static GameObject MainCamera(GameObject parent = null)
+        {
+            var camera = Go("Main Camera", parent);
+            camera.tag = "MainCamera";
+            camera.AddComponent<Camera>();
+            camera.transform.position = new Vector3(0, 0, -10);
+            return camera;
+        }
+
         public static T Add<T>(GameObject go, params (string Name, object Value)[] fields) where T : Component
         {
             var component = go.GetComponent<T>() ?? go.AddComponent<T>();

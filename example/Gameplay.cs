@@ -54,10 +54,7 @@ namespace Example
 
         static void Scene()
         {
-            var camera = Go("Main Camera");
-            camera.tag = "MainCamera";
-            camera.transform.position = new Vector3(0, 0, -10);
-            camera.AddComponent<Camera>();
+            var camera = MainCamera();
             Add<CasterTransformFollowTargetVertical>(camera, ("Damping", 5f));
             Add<GameplayPlayerCharacterCameraFinder>(camera, ("FinderCollectionMethod", EffectCasterTargetFinder.FinderCollectionType.ChangeFirstTarget));
             Add<CameraInvisibleWallAdjust>(camera,

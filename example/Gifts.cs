@@ -52,11 +52,7 @@ namespace Example
         /* The camera and the canvas with the gift box, the prize's name and the logic that shows the prize. */
         static GameObject GiftScreen()
         {
-            var camera = Go("Main Camera");
-            camera.tag = "MainCamera";
-            camera.AddComponent<Camera>();
-            camera.transform.position = new Vector3(0, 0, -10);
-
+            MainCamera();
             var canvas = Go("GiftLotteryCanvas");
             canvas.AddComponent<Canvas>();
             var box = Go("GiftBox", canvas);

@@ -52,10 +52,7 @@ namespace Example
         {
             var set = Go("MainMenuSceneSet");
             set.AddComponent<MainMenuSceneSet>();
-            var camera = Go("Main Camera", set);
-            camera.tag = "MainCamera";
-            camera.AddComponent<Camera>();
-            camera.transform.position = new Vector3(0, 0, -10);
+            MainCamera(set);
 
             var canvas = Go("MainMenuCanvas", set);
             canvas.AddComponent<Canvas>();

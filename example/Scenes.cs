@@ -26,10 +26,7 @@ namespace Example
 
         static void Boot(bool testing)
         {
-            var camera = Go("Main Camera");
-            camera.tag = "MainCamera";
-            camera.AddComponent<Camera>();
-            camera.transform.position = new Vector3(0, 0, -10);
+            MainCamera();
 
             Add<GameManager>(Go("GameManager"), ("GameConstant", Resources.Load("TextAssets/GameConstants")));
             Add<PlayerPrefManager>(Go("PlayerPrefManager"));

@@ -34,10 +34,7 @@ namespace Example
 
         static GameObject CameraAndCanvas(string canvasName)
         {
-            var camera = Go("Main Camera");
-            camera.tag = "MainCamera";
-            camera.AddComponent<Camera>();
-            camera.transform.position = new Vector3(0, 0, -10);
+            MainCamera();
             var canvas = Go(canvasName);
             canvas.AddComponent<Canvas>();
             return canvas;
