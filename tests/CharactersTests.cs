@@ -52,9 +52,7 @@ namespace Tests
 
         static void Until(Func<bool> done)
         {
-            for (int i = 0; i < 600 && !done(); i++)
-                EngineLoop.Frames(1);
-            Assert.True(done());
+            Assert.True(Start.Until(done, 600));
         }
 
         /* Frames with the falling object kept above the character, so it cannot end the level. */

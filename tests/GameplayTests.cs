@@ -12,16 +12,6 @@ namespace Tests
 {
     public class GameplayTests
     {
-        /* A first-time player's start, run until the level is in process. */
-        static StringWriter StartLevel()
-        {
-            var trace = Start.Game(Start.NewDataFolder());
-            for (int i = 0; i < 1200 && !(GameplayLevelManager.Instance != null && GameplayLevelManager.Instance.LevelInProcess); i++)
-                EngineLoop.Frames(1);
-            Assert.True(GameplayLevelManager.Instance.LevelInProcess);
-            return trace;
-        }
-
         static float Y(GameObject go)
         {
             return go.transform.position.y;
@@ -35,7 +25,7 @@ namespace Tests
         [Fact]
         public void FallingObjectSpeedStepsByTheDifficultyAndCatchesUpWhenFarBehind()
         {
-            StartLevel();
+            Start.Level();
             var manager = GameplayLevelManager.Instance;
             var falling = Object.FindObjectOfType<FallingObject>();
             var player = manager.PlayerCharacterGameObject;
@@ -85,7 +75,7 @@ namespace Tests
         [Fact]
         public void LevelManagerStepsTheDifficultyAtItsBeginTimesAndCountsDownToACoin()
         {
-            var trace = StartLevel();
+            var trace = Start.Level();
             var manager = GameplayLevelManager.Instance;
             Assert.Equal((20, 30, 45, 60, 80, 100), (manager.MediumBeginTimeMin, manager.MediumBeginTimeMax,
                 manager.HardBeginTimeMin, manager.HardBeginTimeMax, manager.InsaneBeginTimeMin, manager.InsaneBeginTimeMax));
@@ -113,8 +103,7 @@ namespace Tests
             player.transform.position += new Vector3(0, -26, 0);
             EngineLoop.Frames(1);
             Assert.InRange(manager.NextCoinSpawnCount, 1, 4);
-            for (int i = 0; i < 600 && Object.FindObjectsOfType<PlayerCollectible>().Length == 0; i++)
-                EngineLoop.Frames(1);
+            Start.Until(() => Object.FindObjectsOfType<PlayerCollectible>().Length > 0, 600);
             Assert.NotEmpty(Object.FindObjectsOfType<PlayerCollectible>());
             Assert.True(manager.NextCoinSpawnCount <= 0);
         }
@@ -122,7 +111,7 @@ namespace Tests
         [Fact]
         public void PauseStopsTheLevelsTimeAndResumeRestartsIt()
         {
-            StartLevel();
+            Start.Level();
             var manager = GameplayLevelManager.Instance;
             var ui = Object.FindObjectOfType<GameplayUI>();
 
@@ -147,7 +136,7 @@ namespace Tests
         [Fact]
         public void BackToTheMainMenuFromThePauseScreenLoadsTheMainMenuBehindARunningLoadingScreen()
         {
-            var trace = StartLevel();
+            var trace = Start.Level();
             var ui = Object.FindObjectOfType<GameplayUI>();
             ui.ToogleGamePause();
             EngineLoop.Frames(10);
@@ -165,7 +154,7 @@ namespace Tests
         [Fact]
         public void TutorialPanelShowsAtTheIntroductionAndStartGameHidesItWithoutASecondCharacter()
         {
-            StartLevel();
+            Start.Level();
             var tutorial = Object.FindObjectOfType<TutorialUI>();
             Assert.NotNull(tutorial);
 

@@ -27,9 +27,7 @@ namespace Tests
         /* A first-time player's level, in process, with the falling object parked far above. */
         static System.IO.StringWriter Level()
         {
-            var trace = Start.Game(Start.NewDataFolder());
-            for (int i = 0; i < 1200 && !(Manager != null && Manager.LevelInProcess); i++)
-                EngineLoop.Frames(1);
+            var trace = Start.Level();
             Object.FindObjectOfType<FallingObject>().transform.position = new Vector3(0, 100, 0);
             return trace;
         }
@@ -87,8 +85,7 @@ namespace Tests
             var electric = Spawn('Z');
             var shock = Under<EffectTrigger>(electric, "Shock");
             DropOn(electric);
-            for (int i = 0; i < 120 && shock.ActivatingCount == 0; i++)
-                EngineLoop.Frames(1);
+            Start.Until(() => shock.ActivatingCount > 0, 120);
             Assert.Equal((1, 1, 1, 1), (shock.ActivatingCount, Stuns(Player), Stuns(electric), Playing("ElectricShock")));
 
             EngineLoop.Frames(33);
@@ -114,8 +111,7 @@ namespace Tests
             var crumble = Under<EffectTrigger>(breaking, "Crumble");
             Vector3 scale = breaking.transform.localScale, rest = crust.localPosition;
             DropOn(breaking);
-            for (int i = 0; i < 120 && crumble.ActivatingCount == 0; i++)
-                EngineLoop.Frames(1);
+            Start.Until(() => crumble.ActivatingCount > 0, 120);
 
             EngineLoop.Frames(12);
             Assert.Equal((scale, rest), (breaking.transform.localScale, crust.localPosition));

@@ -12,8 +12,7 @@ namespace Tests
         public void ARunGoesFromTheLevelsLoadToTheScoreScreenAndKeepsItsResults()
         {
             var trace = Start.Game(Start.NewDataFolder());
-            for (int i = 0; i < 6000 && !trace.ToString().Contains("ShowScoreScreen"); i++)
-                EngineLoop.Frames(1);
+            Start.Until(() => trace.ToString().Contains("ShowScoreScreen"), 6000);
 
             var shown = Regex.Match(trace.ToString(), "Event: ShowScoreScreen (\\d+) False");
             Assert.True(shown.Success, trace.ToString());

@@ -3,6 +3,7 @@
  */
 using System;
 using System.IO;
+using Assets.Scripts.Managers;
 using Example;
 using UnityEngine.StandIn;
 using Xunit;
@@ -24,6 +25,22 @@ namespace Tests
             EngineLoop.Output = trace;
             Example.Game.Start(dataFolder, 1);
             EngineLoop.Frames(frames);
+            return trace;
+        }
+
+        /// <summary>Steps frames until done, at most limit of them; whether it is done.</summary>
+        public static bool Until(Func<bool> done, int limit = 1200)
+        {
+            for (int i = 0; i < limit && !done(); i++)
+                EngineLoop.Frames(1);
+            return done();
+        }
+
+        /// <summary>A first-time player's start, run until the level is in process.</summary>
+        public static StringWriter Level()
+        {
+            var trace = Game(NewDataFolder());
+            Assert.True(Until(() => GameplayLevelManager.Instance != null && GameplayLevelManager.Instance.LevelInProcess));
             return trace;
         }
     }

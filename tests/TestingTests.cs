@@ -78,16 +78,14 @@ namespace Tests
             Choose("LevelSelectionText", "FarmLevel", Menu.SelectNextLevel);
             Choose("CharacterSelectionText", "SillyChicken", Menu.SelectNextCharacter);
             Menu.StartTesting();
-            for (int i = 0; i < 600 && !(GameplayLevelManager.Instance != null && GameplayLevelManager.Instance.LevelInProcess); i++)
-                EngineLoop.Frames(1);
+            Start.Until(() => GameplayLevelManager.Instance != null && GameplayLevelManager.Instance.LevelInProcess, 600);
             Assert.Equal("GameplayLevel", EngineLoop.ActiveSceneName);
             Assert.DoesNotContain("StartLoadingScreen", trace.ToString());
             Assert.Contains("Event: OnGameplayLevelSceneFinishedLoading FarmLevel SillyChicken", trace.ToString());
             Assert.Single(Object.FindObjectsOfType<PlayerCharacter>());
             Assert.Single(Object.FindObjectsOfType<FallingObject>());
 
-            for (int i = 0; i < 6000 && EngineLoop.ActiveSceneName != "LevelTestingMenu"; i++)
-                EngineLoop.Frames(1);
+            Start.Until(() => EngineLoop.ActiveSceneName == "LevelTestingMenu", 6000);
             Assert.Contains("Event: OnPlayerCharacterDieAnimationFinished", trace.ToString());
             Assert.Equal("LevelTestingMenu", EngineLoop.ActiveSceneName);
             Assert.Equal(Level.LevelTestingMenu, GameManager.Instance.CurrentLevel);
