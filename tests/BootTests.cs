@@ -35,7 +35,7 @@ namespace Tests
         }
 
         [Fact]
-        public void OnlyOneLevelLoadRunsAtATime()
+        public void OnlyOneLevelLoadRunsAtATimeAndTheRefusedOneLeavesItToFinish()
         {
             var trace = Start.Game(Start.NewDataFolder(), 1);
 
@@ -45,6 +45,19 @@ namespace Tests
             Assert.Single(Regex.Matches(trace.ToString(), "Event: StartLoadingScreen"));
             Assert.DoesNotContain("MainMenu", trace.ToString());
             Assert.Equal("GameplayLevel", EngineLoop.ActiveSceneName);
+
+            string data = Start.NewDataFolder();
+            Start.Game(data, 1);
+            PlayerPrefManager.Instance.SetTutorialPlayed();
+            EngineLoop.Quit();
+            Start.Game(data, 120);
+            GameManager.Instance.LoadLevel(GameConstants.Level.FreeGiftLottery, true);
+            EngineLoop.Frames(10);
+            GameManager.Instance.LoadLevel(GameConstants.Level.MainMenu, true);
+            EngineLoop.Frames(300);
+
+            Assert.Equal(GameConstants.Level.FreeGiftLottery, GameManager.Instance.CurrentLevel);
+            Assert.False(GameManager.Instance.LoadingLevel);
         }
     }
 }

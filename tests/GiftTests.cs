@@ -42,7 +42,7 @@ namespace Tests
         static T Live<T>() where T : Object => Object.FindObjectOfType<T>();
 
         [Fact]
-        public void NonFreeGiftGivesALevelFirstThenACharacterWhosePrerequisitesAreMetThenCoins()
+        public void NonFreeGiftGivesACharacterWhosePrerequisitesAreMetFirstThenALevelThenCoins()
         {
             string data = Start.NewDataFolder();
             var trace = Session(data, 500);
@@ -52,30 +52,31 @@ namespace Tests
             Live<GiftLotteryLogic>().StartGiftLottery();
             EngineLoop.Frames(600);
             var prefs = PlayerPrefManager.Instance;
-            var level = prefs.GetUnlockedLevels().Last();
-            Assert.Contains(level, new[] { Level.LEDLevel, Level.FarmLevel });
+            Assert.Equal(new[] { Level.DefaultLevel, Level.Random }, prefs.GetUnlockedLevels());
+            var character = prefs.GetUnlockedCharacters().Last();
+            Assert.Contains(character, new[] { PlayerCharacter.NerdyChicken, PlayerCharacter.AngryChicken, PlayerCharacter.BabyChicken });
             Assert.Equal(400, prefs.GetCurrentCoinAmount());
             Assert.Contains("Event: OnGiftLotteryFinished", trace.ToString());
             Live<GiftLotteryLogic>().EndLotteryScreen();
             EngineLoop.Frames(120);
             Assert.Equal("GameplayLevel", EngineLoop.ActiveSceneName);
-            Assert.Equal(level, GameManager.Instance.CurrentLevel);
+            Assert.Equal(Level.DefaultLevel, GameManager.Instance.CurrentLevel);
 
             Session(data);
-            PlayerPrefManager.Instance.UnlockNewLevel(Level.LEDLevel);
-            PlayerPrefManager.Instance.UnlockNewLevel(Level.FarmLevel);
             GameManager.Instance.LoadLevel(Level.NonFreeGiftLottery);
             EngineLoop.Frames(120);
             Live<GiftLotteryLogic>().StartGiftLottery();
             EngineLoop.Frames(600);
-            var character = PlayerPrefManager.Instance.GetUnlockedCharacters().Last();
-            Assert.Contains(character, new[] { PlayerCharacter.NerdyChicken, PlayerCharacter.AngryChicken, PlayerCharacter.BabyChicken });
+            var level = PlayerPrefManager.Instance.GetUnlockedLevels().Last();
+            Assert.Contains(level, new[] { Level.LEDLevel, Level.FarmLevel });
             Live<GiftLotteryLogic>().EndLotteryScreen();
             EngineLoop.Frames(120);
             Assert.Equal("GameplayLevel", EngineLoop.ActiveSceneName);
-            Assert.Equal(Level.DefaultLevel, GameManager.Instance.CurrentLevel);
+            Assert.Equal(level, GameManager.Instance.CurrentLevel);
 
             trace = Session(data);
+            PlayerPrefManager.Instance.UnlockNewLevel(Level.LEDLevel);
+            PlayerPrefManager.Instance.UnlockNewLevel(Level.FarmLevel);
             foreach (PlayerCharacter each in Enum.GetValues(typeof(PlayerCharacter)))
                 PlayerPrefManager.Instance.UnlockNewCharacter(each);
             GameManager.Instance.LoadLevel(Level.NonFreeGiftLottery);
@@ -196,12 +197,15 @@ namespace Tests
         }
 
         [Fact]
-        public void AdsRewardPaysTwentyCoinsAndGoesBackToTheMenu()
+        public void AdsRewardPaysTwentyCoinsAloneAndGoesBackToTheMenu()
         {
             var trace = Session(Start.NewDataFolder());
+            int waiting = PlayerPrefManager.Instance.GetCurrentFreeGiftNumber();
             GameManager.Instance.LoadLevel(Level.AdsCoinReward);
             EngineLoop.Frames(600);
             Assert.Equal(20, PlayerPrefManager.Instance.GetCurrentCoinAmount());
+            Assert.Equal(waiting, PlayerPrefManager.Instance.GetCurrentFreeGiftNumber());
+            Assert.Equal(0, PlayerPrefManager.Instance.TotalFreeGiftOpened());
             Assert.Equal("20 Coins", Live<LotteryShowPriceLogic>().PriceText.text);
             Assert.NotNull(UnityEngine.GameObject.Find("LittleCoin(Clone)"));
             Live<AdsCoinsRewards>().EndLotteryScreen();

@@ -89,7 +89,10 @@ namespace Tests
             menu.SelectNextLevel();
             Assert.Equal(GameConstants.Level.DefaultLevel, MainMenu.CurrentSelectedLevel);
 
-            menu = ReturningPlayer(p => p.UnlockNewLevel(GameConstants.Level.LEDLevel));
+            PlayerPrefManager.Instance.UnlockNewLevel(GameConstants.Level.LEDLevel);
+            GameManager.Instance.LoadLevel(GameConstants.Level.MainMenu);
+            EngineLoop.Frames(150);
+            Assert.True(menu.LevelSelectLeftButton.activeSelf);
             Assert.True(menu.LevelSelectRightButton.activeSelf);
             menu.SelectPreviousLevel();
             Assert.Equal(GameConstants.Level.DefaultLevel, MainMenu.CurrentSelectedLevel);

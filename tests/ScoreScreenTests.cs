@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text.RegularExpressions;
+using Assets.Scripts.GameScripts.GameLogic.LevelLogic;
 using Assets.Scripts.GameScripts.GameLogic.UI;
 using Assets.Scripts.Managers;
 using Example;
@@ -187,13 +188,19 @@ namespace Tests
             screen.BackToMainMenu();
             screen.RetryLevel();
             var saves = PlayerPrefManager.Instance;
-            Assert.Equal(first == "OpenFreeGift" ? 1 : 0, saves.TotalFreeGiftOpened());
+            Assert.Equal(first == "OpenFreeGift" ? 1 : 0, saves.GetCurrentFreeGiftNumber());
             Assert.Equal(first == "OpenFreeGift" ? 0 : 1000, saves.GetCurrentRewardScore());
             Assert.Equal(first == "OpenFreeGift", screen.NormalScoreCanvasGameObject != null);
 
             EngineLoop.Frames(200);
             Assert.Equal(scene, EngineLoop.ActiveSceneName);
             Assert.Equal(3, Regex.Matches(_trace.ToString(), "Scene loaded: ").Count);
+            if (first == "OpenFreeGift")
+            {
+                Object.FindObjectOfType<FreeGiftLotteryLogic>().StartFreeGiftLottery();
+                Assert.Equal(1, saves.TotalFreeGiftOpened());
+                Assert.Equal(0, saves.GetCurrentFreeGiftNumber());
+            }
             if (first == "RetryLevel")
                 Assert.Equal(2, Regex.Matches(_trace.ToString(), "OnGameplayLevelSceneFinishedLoading DefaultLevel SillyChicken").Count);
         }

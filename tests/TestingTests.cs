@@ -51,24 +51,24 @@ namespace Tests
         }
 
         [Fact]
-        public void TheTokenOpensTheTestingMenuWhichListsEveryLevelAndCharacterAndWrapsAround()
+        public void TheTokenOpensTheTestingMenuWhichListsEveryPlayableLevelAndCharacterAndWrapsAround()
         {
             TestingBuild();
             Assert.Equal("LevelTestingMenu", EngineLoop.ActiveSceneName);
             var menu = Menu;
             Assert.NotNull(menu);
 
-            string[] levels = { "DefaultLevel", "LEDLevel", "FarmLevel", "Loading", "Random" };
+            string[] levels = { "DefaultLevel", "LEDLevel", "FarmLevel" };
             Assert.Equal(levels, Round("LevelSelectionText", "DefaultLevel", levels.Length, menu.SelectNextLevel));
             menu.SelectPreviousLevel();
-            Assert.Equal("Random", Shown("LevelSelectionText"));
-            Assert.Equal(levels.Reverse(), Round("LevelSelectionText", "Random", levels.Length, menu.SelectPreviousLevel));
+            Assert.Equal("FarmLevel", Shown("LevelSelectionText"));
+            Assert.Equal(levels.Reverse(), Round("LevelSelectionText", "FarmLevel", levels.Length, menu.SelectPreviousLevel));
 
-            string[] characters = Enum.GetNames(typeof(Assets.Scripts.Constants.GameConstants.PlayerCharacter));
+            string[] characters = Enum.GetNames(typeof(Assets.Scripts.Constants.GameConstants.PlayerCharacter)).Where(name => name != "Random").ToArray();
             Assert.Equal(characters, Round("CharacterSelectionText", "SillyChicken", characters.Length, menu.SelectNextCharacter));
             menu.SelectPreviousCharacter();
-            Assert.Equal("Random", Shown("CharacterSelectionText"));
-            Assert.Equal(characters.Reverse(), Round("CharacterSelectionText", "Random", characters.Length, menu.SelectPreviousCharacter));
+            Assert.Equal("GoldenChicken", Shown("CharacterSelectionText"));
+            Assert.Equal(characters.Reverse(), Round("CharacterSelectionText", "GoldenChicken", characters.Length, menu.SelectPreviousCharacter));
         }
 
         [Fact]

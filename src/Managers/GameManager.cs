@@ -239,12 +239,11 @@ namespace Assets.Scripts.Managers
 
         IEnumerator LoadLevelCooroutine(GameConstants.Level level, bool playLoadingScreen, Action onLevelSceneFinishedLoading = null, Action onLevelSceneFinishedInitialization = null)
         {
-            SceneFinishedInitialization = false;
-
             // A second load started while one is still running ends here without loading anything.
             if (LoadingLevel)
                 yield break;
 
+            SceneFinishedInitialization = false;
             LoadingLevel = true;
 
             SetPause(true);

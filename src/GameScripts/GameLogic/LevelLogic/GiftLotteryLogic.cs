@@ -87,9 +87,9 @@ namespace Assets.Scripts.GameScripts.GameLogic.LevelLogic
 
             _lotteryStarted = true;
 
-            PlayerPrefManager.Instance.OpenNonFreeGift();
-
             var pricingInfo = GenerateGiftLotteryPrice();
+
+            PlayerPrefManager.Instance.OpenNonFreeGift();
 
             switch (pricingInfo.PriceType)
             {

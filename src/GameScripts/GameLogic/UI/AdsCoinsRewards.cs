@@ -72,7 +72,6 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
         public void StartShowReward()
         {
             PlayerPrefManager.Instance.ChangeCoinAmountBy(CoinsRewardsAmount);
-            PlayerPrefManager.Instance.OpenFreeGift();
             this.TriggerGameEvent(GameEvent.RevealCoinGift, CoinsRewardsAmount);
         }
 

@@ -548,6 +548,8 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
             LevelImages = new List<GameObject>();
             List<GameConstants.Level> levelEnumList = Enum.GetValues(typeof(GameConstants.Level)).Cast<GameConstants.Level>().
                 Where(l => PlayerPrefManager.Instance.IsLevelUnlocked(l)).OrderBy(l => (int)l).ToList();
+            LevelSelectLeftButton.SetActive(true);
+            LevelSelectRightButton.SetActive(true);
             // Only normal level is unlocked
             if(levelEnumList.Count() == 2)
             {

@@ -321,7 +321,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
 			_actionTaken = true;
 			// Progress resets to zero once a gift is claimed, before the lottery level loads.
 			PlayerPrefManager.Instance.SetCurrentRewardScore(0);
-			PlayerPrefManager.Instance.IncreaseTotalFreeGiftOpened();
+			PlayerPrefManager.Instance.IncrementCurrentFreeGiftNumber();
             GameManager.Instance.LoadLevel(GameConstants.Level.FreeGiftLottery, true);
 		}
 

@@ -39,10 +39,10 @@ namespace Assets.Scripts.GameScripts.GameLogic.Utility
 
 		protected override void Initialize()
 		{
-			_playerCharacters = Enum.GetValues(typeof(GameConstants.PlayerCharacter)).Cast<GameConstants.PlayerCharacter>().ToList();
+			_playerCharacters = Enum.GetValues(typeof(GameConstants.PlayerCharacter)).Cast<GameConstants.PlayerCharacter>().Where(c => c != GameConstants.PlayerCharacter.Random).ToList();
 			// Menus and other non-gameplay levels are filtered out, so only playable levels can be
 			// chosen.
-			_levels = Enum.GetValues(typeof(GameConstants.Level)).Cast<GameConstants.Level>().Where(l => GameManager.Instance.IsGamePlayerLevel(l)).ToList();
+			_levels = Enum.GetValues(typeof(GameConstants.Level)).Cast<GameConstants.Level>().Where(l => GameManager.Instance.IsGamePlayerLevel(l) && l != GameConstants.Level.Loading && l != GameConstants.Level.Random).ToList();
 
 			RefreshUI();
 			GameManager.Instance.SceneFinishedInitialization = true;
