@@ -186,6 +186,20 @@ namespace Tests
         }
 
         [Fact]
+        public void AFastCharacterSteeredIntoAWallStaysBetweenTheWalls()
+        {
+            var angry = Play(Character.AngryChicken);
+            for (int i = 0; i < 3; i++)
+            {
+                Touch(TouchPhase.Began, 1075);
+                Touch(TouchPhase.Ended, 1075);
+                Idle(10);
+            }
+            Idle(120);
+            Assert.InRange(X(angry), -2.53f, 2.53f);
+        }
+
+        [Fact]
         public void SwipesDiveDoubleTapsHopAndHoldsFlutter()
         {
             var rainbow = Play(Character.RainbowChicken);

@@ -56,7 +56,7 @@ namespace UnityEngine.StandIn
             Time.timeScale = 1f;
             Time.fixedDeltaTime = 0.02f;
             PlayerPrefs.Forget();
-            Random.InitState(0);
+            Random.InitState(System.Random.Shared.Next());
         }
 
         /* Build index = registration order; the first is the boot scene. */

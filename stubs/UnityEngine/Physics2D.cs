@@ -1,6 +1,6 @@
 /* Stand-in for UnityEngine's 2D physics: Physics2D (the layer collision matrix), Rigidbody2D, Collider2D, BoxCollider2D, Collision2D, ContactPoint2D. Each fixed step
    dynamic bodies take gravity, forces and velocity; overlapping or touching axis-aligned boxes send the trigger or collision
-   messages (Enter, Stay, Exit) to both objects, and a solid contact pushes the dynamic body out along the axis on which the two
+   messages (Enter, Stay, Exit) to both objects, and a solid contact pushes the dynamic body out, to the side it stood on before the step, along the axis on which the two
    were apart before the step (at a corner, the one they were closer to touching on; else the shallower one). */
 using System;
 using System.Collections.Generic;
@@ -244,7 +244,7 @@ namespace UnityEngine.StandIn
                 Vector3 moved = Moved(ra) - Moved(rb);
                 float wasX = overlapX - Math.Abs(moved.x), wasY = overlapY - Math.Abs(moved.y);
                 bool alongX = wasX <= Touch && wasY <= Touch ? wasX > wasY : wasY > Touch && wasX <= Touch || wasX > Touch && wasY > Touch && overlapX < overlapY;
-                pair.points = Resolve(boxA, boxB, ra, rb, dynamicA, dynamicB, overlapX, overlapY, alongX);
+                pair.points = Resolve(boxA, boxB, ra, rb, dynamicA, dynamicB, moved, alongX);
             }
             return pair;
         }
@@ -255,13 +255,16 @@ namespace UnityEngine.StandIn
             return body == null || body.isKinematic ? Vector3.zero : body.transform.position - body.stepStart;
         }
 
-        /* Pushes the dynamic side(s) out along the given axis,
-           removes velocity into the contact, and returns the two ends of the touching edge. */
+        /* Pushes the dynamic side(s) out along the given axis, to the side A stood on against B before the step (moved is
+           A's move less B's), by the full depth on that side; removes velocity into the contact, and returns the two ends
+           of the touching edge. */
         private static ContactPoint2D[] Resolve(Bounds boxA, Bounds boxB, Rigidbody2D ra, Rigidbody2D rb, bool dynamicA, bool dynamicB,
-            float overlapX, float overlapY, bool alongX)
+            Vector3 moved, bool alongX)
         {
-            float sign = (alongX ? boxA.center.x < boxB.center.x : boxA.center.y < boxB.center.y) ? -1f : 1f;
-            float depth = Math.Max(0f, alongX ? overlapX : overlapY);
+            float sign = (alongX ? boxA.center.x - moved.x < boxB.center.x : boxA.center.y - moved.y < boxB.center.y) ? -1f : 1f;
+            float depth = alongX ? (sign < 0f ? boxA.max.x - boxB.min.x : boxB.max.x - boxA.min.x)
+                : (sign < 0f ? boxA.max.y - boxB.min.y : boxB.max.y - boxA.min.y);
+            depth = Math.Max(0f, depth);
             float shareA = dynamicA ? (dynamicB ? 0.5f : 1f) : 0f;
             Push(ra, dynamicA, alongX, sign, depth * shareA);
             Push(rb, dynamicB, alongX, -sign, depth * (1f - shareA));
