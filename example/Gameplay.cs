@@ -19,12 +19,10 @@ using Assets.Scripts.GameScripts.GameLogic.UI;
 using Assets.Scripts.GameScripts.GameLogic.Utility;
 using Assets.Scripts.GameScripts.GameViews;
 using Assets.Scripts.Managers;
-using Assets.Scripts.Utility.GameValue;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using static Example.Compose;
-using Effect = Assets.Scripts.GameScripts.GameLogic.Effect.Effect.Effect;
 using Level = Assets.Scripts.Constants.GameConstants.Level;
 
 namespace Example
@@ -160,9 +158,10 @@ namespace Example
             Add<TriggerEnterFinder>(falling, ("TargetTags", new List<string> { "Platform" }),
                 ("FinderCollectionMethod", EffectCasterTargetFinder.FinderCollectionType.ChangeFirstTarget));
             var mover = Go("MoveDown", falling);
-            var speed = Add<GameValue>(mover);
+            var speed = Value(mover);
             var moveDown = Add<RigidMoveDown>(mover, ("Speed", speed), ("ApplyTargetType", ApplyToTargetsEffect.TargetType.Caster));
-            Add<UpdateEffectTrigger>(mover, ("_effects", new List<Effect> { moveDown }), ("_effectsOrder", new List<int> { 0 }));
+            Add<UpdateEffectTrigger>(mover);
+            Effects(mover, (0, moveDown));
             var audio = falling.AddComponent<AudioSource>();
             audio.clip = Clip("FallingObjectMoving");
             Add<FallingObject>(falling,
@@ -200,13 +199,11 @@ namespace Example
             Add<TriggerEnterFinder>(coin, ("TargetTags", new List<string> { "Player" }),
                 ("FinderCollectionMethod", EffectCasterTargetFinder.FinderCollectionType.ChangeFirstTarget));
             var collected = Go("Collected", coin);
-            var effects = new List<Effect>
-            {
-                Add<TriggerOnPlayerCollectedCoin>(collected, ("CoinAmount", 1)),
-                Add<PlayCharacterSoundEffect>(collected, ("SoundEffect", CharacterSoundEffect.CoinCollected)),
-                Add<DestroyTarget>(collected, ("ApplyTargetType", ApplyToTargetsEffect.TargetType.Caster))
-            };
-            Add<OnPlayerCharacterGetCollectibleTrigger>(collected, ("_effects", effects), ("_effectsOrder", new List<int> { 0, 0, 1 }));
+            var collect = Add<TriggerOnPlayerCollectedCoin>(collected, ("CoinAmount", 1));
+            var sound = Add<PlayCharacterSoundEffect>(collected, ("SoundEffect", CharacterSoundEffect.CoinCollected));
+            var destroy = Add<DestroyTarget>(collected, ("ApplyTargetType", ApplyToTargetsEffect.TargetType.Caster));
+            Add<OnPlayerCharacterGetCollectibleTrigger>(collected);
+            Effects(collected, (0, collect), (0, sound), (1, destroy));
             Add<OneTimeOnlyPerTargetFirstTarget>(collected);
             return coin;
         }

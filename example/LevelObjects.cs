@@ -184,7 +184,6 @@ namespace Example
             return go;
         }
 
-        /* Adds effects to the trigger's list with their order: an order starts when the ones before it have finished. */
         /* The caster shrinks to nothing and, once shrunk, is disabled. */
         static void Break(GameObject trigger, int order)
         {

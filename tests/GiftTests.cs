@@ -16,9 +16,15 @@ using PlayerCharacter = Assets.Scripts.Constants.GameConstants.PlayerCharacter;
 
 namespace Tests
 {
-    public class GiftTests
+    public class GiftTests : IDisposable
     {
         static readonly DateTime T0 = new DateTime(2026, 6, 1, 12, 0, 0);
+
+        /* Tests that set the clock put back the real one. */
+        public void Dispose()
+        {
+            Clock.Now = null;
+        }
 
         /* A returning player's session on the data folder, at the main menu. */
         static System.IO.StringWriter Session(string data, int coins = 0)
@@ -219,7 +225,8 @@ namespace Tests
        before the engine's web client is first made. */
     static class Clock
     {
-        public static DateTime Now = DateTime.UtcNow;
+        /* The time the clock servers answer; null for the real one. */
+        public static DateTime? Now;
         static int _port;
         static TcpListener _listener;
         static CancellationTokenSource _stop;
@@ -239,7 +246,7 @@ namespace Tests
             _stop = new CancellationTokenSource();
             var listener = _listener;
             var token = _stop.Token;
-            new Thread(() => ClockServer.Program.Serve(listener, () => Now, token)) { IsBackground = true }.Start();
+            new Thread(() => ClockServer.Program.Serve(listener, () => Now ?? DateTime.UtcNow, token)) { IsBackground = true }.Start();
         }
 
         public static void Stop()

@@ -3,20 +3,25 @@
  */
 using System;
 using System.IO;
+using System.Reflection;
 using Assets.Scripts.Managers;
 using Example;
 using UnityEngine.StandIn;
 using Xunit;
+using Xunit.Sdk;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: Tests.RemoveDataFolders]
 
 namespace Tests
 {
     static class Start
     {
+        internal static readonly string DataFolders = Path.Combine(Path.GetTempPath(), "chicken-tests");
+
         public static string NewDataFolder()
         {
-            return Path.Combine(Path.GetTempPath(), "chicken-tests", Guid.NewGuid().ToString("N"));
+            return Path.Combine(DataFolders, Guid.NewGuid().ToString("N"));
         }
 
         public static StringWriter Game(string dataFolder, int frames = 0)
@@ -42,6 +47,17 @@ namespace Tests
             var trace = Game(NewDataFolder());
             Assert.True(Until(() => GameplayLevelManager.Instance != null && GameplayLevelManager.Instance.LevelInProcess));
             return trace;
+        }
+    }
+
+    /* Removes the data folders a test made when it ends. */
+    [AttributeUsage(AttributeTargets.Assembly)]
+    sealed class RemoveDataFoldersAttribute : BeforeAfterTestAttribute
+    {
+        public override void After(MethodInfo methodUnderTest)
+        {
+            if (Directory.Exists(Start.DataFolders))
+                Directory.Delete(Start.DataFolders, true);
         }
     }
 }

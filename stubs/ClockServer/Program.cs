@@ -1,6 +1,6 @@
 /* Stand-in for the clock servers the game asks for the time: answers any HTTP request (origin or absolute form, as a proxy
    sees it) with 200 and the current UTC time as year:month:day:hour:minute:second, then closes the connection.
-   Usage: ClockServer [PORT=8642] [OFFSET_SECONDS=0] */
+   Usage: ClockServer [PORT=8642] */
 using System;
 using System.IO;
 using System.Net;
@@ -15,15 +15,14 @@ namespace ClockServer
         public static void Main(string[] args)
         {
             int port = args.Length > 0 ? int.Parse(args[0]) : 8642;
-            double offset = args.Length > 1 ? double.Parse(args[1], System.Globalization.CultureInfo.InvariantCulture) : 0;
             TcpListener listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
             Console.WriteLine("listening on " + port);
-            Serve(listener, () => DateTime.UtcNow.AddSeconds(offset), CancellationToken.None);
+            Serve(listener, () => DateTime.UtcNow, CancellationToken.None);
         }
 
         /* Serves on an already started listener until the token is cancelled. */
-        public static void Serve(TcpListener listener, Func<DateTime> now, CancellationToken cancellation)
+        internal static void Serve(TcpListener listener, Func<DateTime> now, CancellationToken cancellation)
         {
             while (!cancellation.IsCancellationRequested)
             {

@@ -45,11 +45,9 @@ namespace Heyzap
     {
         public delegate void AdDisplayListener(string state, string tag);
 
-        private static AdDisplayListener _listener;
-
+        /* Interstitials are never shown, so the listener is never called. */
         public static void SetDisplayListener(AdDisplayListener listener)
         {
-            _listener = listener;
         }
     }
 }

@@ -69,11 +69,6 @@ namespace SimpleJSON
             }
         }
 
-        public override string ToString()
-        {
-            return _missing ? "" : _element.GetRawText();
-        }
-
         public static implicit operator string(JSONNode node)
         {
             return node?.Text;

@@ -9,8 +9,7 @@ namespace UnityEngine
         Began,
         Moved,
         Stationary,
-        Ended,
-        Canceled
+        Ended
     }
 
     public struct Touch
@@ -29,12 +28,7 @@ namespace UnityEngine
 
     public enum ScreenOrientation
     {
-        Unknown,
-        Portrait,
-        PortraitUpsideDown,
-        LandscapeLeft,
-        LandscapeRight,
-        AutoRotation
+        Portrait
     }
 
     public sealed class SleepTimeout
@@ -72,8 +66,6 @@ namespace UnityEngine
                 return all.Find(c => c.isEnabled && !c.go.isAsset && c.go.tag == "MainCamera" && c.go.activeInHierarchy);
             }
         }
-
-        public bool orthographic { get; set; } = true;
 
         public float orthographicSize { get; set; } = 5f;
 

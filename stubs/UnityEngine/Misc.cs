@@ -25,14 +25,7 @@ namespace UnityEngine
 
     public enum SystemLanguage
     {
-        Chinese,
-        English,
-        French,
-        German,
-        Japanese,
-        Korean,
-        Spanish,
-        Unknown
+        English
     }
 
     public static class Application
@@ -47,11 +40,7 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) => EngineLoop.Print(message == null ? "Null" : message.ToString());
-
         public static void LogWarning(object message) => EngineLoop.Print("Warning: " + message);
-
-        public static void LogError(object message) => EngineLoop.Print("Error: " + message);
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]

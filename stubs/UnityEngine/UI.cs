@@ -26,13 +26,10 @@ namespace UnityEngine.UI
     {
         private float _value;
 
-        public float minValue { get; set; } = 0f;
-        public float maxValue { get; set; } = 1f;
-
         public float value
         {
             get { return _value; }
-            set { _value = Math.Clamp(value, minValue, maxValue); }
+            set { _value = Math.Clamp(value, 0f, 1f); }
         }
     }
 

@@ -115,17 +115,33 @@ namespace Assets.Scripts.ScripableObjects.LevelObjectTextSpawnModifiers
 				return null;
 			}
 			var symbol = (char)reader.Read();
-			LevelObjectTextSpawnModifier modifier = symbol switch
+			LevelObjectTextSpawnModifier modifier;
+			switch (symbol)
 			{
-				'B' => CreateInstance<BaseFactory>(),
-				'E' => CreateInstance<EmptyWidthSpace>(),
-				'I' => CreateInstance<IgnoreSpawnSpace>(),
-				'C' => CreateInstance<ChooseOneByChance>(),
-				'F' => CreateInstance<Flippable>(),
-				'+' => CreateInstance<EnableOne>(),
-				'-' => CreateInstance<DisableOne>(),
-				_ => throw new FormatException("Unknown level object text symbol " + symbol)
-			};
+				case 'B':
+					modifier = CreateInstance<BaseFactory>();
+					break;
+				case 'E':
+					modifier = CreateInstance<EmptyWidthSpace>();
+					break;
+				case 'I':
+					modifier = CreateInstance<IgnoreSpawnSpace>();
+					break;
+				case 'C':
+					modifier = CreateInstance<ChooseOneByChance>();
+					break;
+				case 'F':
+					modifier = CreateInstance<Flippable>();
+					break;
+				case '+':
+					modifier = CreateInstance<EnableOne>();
+					break;
+				case '-':
+					modifier = CreateInstance<DisableOne>();
+					break;
+				default:
+					throw new FormatException("Unknown level object text symbol " + symbol);
+			}
 			modifier.Init(modifiers, reader, ref currentIndex, ignoreSpawnSpace, prefabMap);
 			return modifier;
 		}

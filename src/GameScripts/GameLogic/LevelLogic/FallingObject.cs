@@ -287,8 +287,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.LevelLogic
         [GameScriptEvent(GameScriptEvent.OnTargetFoundTriggerEnter)]
         public void OnTargetFoundTriggerEnter(Collider2D col)
         {
-            if (col.gameObject.tag == "Platform")
-                col.gameObject.TriggerGameScriptEvent(GameScriptEvent.OnFallingObjectEnterPlatform, gameObject);
+            col.gameObject.TriggerGameScriptEvent(GameScriptEvent.OnFallingObjectEnterPlatform, gameObject);
         }
 
         /// <summary>

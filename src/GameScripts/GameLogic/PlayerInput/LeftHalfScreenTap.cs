@@ -8,7 +8,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.PlayerInput
     /// The LeftHalfScreenTap class. Child of Tap class.
     /// </summary>
     [AddComponentMenu("GameLogic/PlayerInput/LeftHalfScreenTap")]
-    public class LeftHalfScreenTap : Tap
+    internal class LeftHalfScreenTap : Tap
     {
         /// <summary>
         /// The tapped on left half screen flag.
