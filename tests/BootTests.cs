@@ -46,11 +46,7 @@ namespace Tests
             Assert.DoesNotContain("MainMenu", trace.ToString());
             Assert.Equal("GameplayLevel", EngineLoop.ActiveSceneName);
 
-            string data = Start.NewDataFolder();
-            Start.Game(data, 1);
-            PlayerPrefManager.Instance.SetTutorialPlayed();
-            EngineLoop.Quit();
-            Start.Game(data, 120);
+            Start.ReturningPlayer(Start.NewDataFolder(), 120);
             GameManager.Instance.LoadLevel(GameConstants.Level.FreeGiftLottery, true);
             EngineLoop.Frames(10);
             GameManager.Instance.LoadLevel(GameConstants.Level.MainMenu, true);

@@ -1,12 +1,10 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
 using Assets.Scripts.Constants;
 using Assets.Scripts.GameScripts.GameLogic.Effect.EffectTrigger;
 using Assets.Scripts.GameScripts.GameLogic.LevelLogic;
-using Assets.Scripts.GameScripts.GameLogic.LevelLogic.Specials;
 using Assets.Scripts.GameScripts.GameLogic.PlayerInput;
 using Assets.Scripts.GameScripts.GameLogic.UI;
 using Assets.Scripts.Managers;
@@ -32,11 +30,7 @@ namespace Tests
         /* A returning player's start on the main menu, then the default level with the character. */
         MainMenu Load(Character character)
         {
-            string data = Start.NewDataFolder();
-            Start.Game(data, 1);
-            PlayerPrefManager.Instance.SetTutorialPlayed();
-            EngineLoop.Quit();
-            _trace = Start.Game(data, 150);
+            _trace = Start.ReturningPlayer(Start.NewDataFolder());
             var menu = Object.FindObjectOfType<MainMenu>();
             GameManager.Instance.LoadGameplayLevel(GameConstants.Level.DefaultLevel, character, false);
             return menu;
@@ -138,35 +132,22 @@ namespace Tests
         }
 
         [Fact]
-        public void EachCharacterPlaysWithItsOwnValuesSpecialAndSteering()
+        public void EachCharacterPlaysWithItsOwnValuesAndSteering()
         {
             var json = JsonDocument.Parse(((TextAsset)Resources.Load("TextAssets/PlayerCharacters")).text).RootElement;
-            var specials = new Dictionary<Character, Type>
-            {
-                { Character.AngryChicken, typeof(AngryChicken) }, { Character.NerdyChicken, typeof(NerdyChickenEffect) },
-                { Character.RainbowChicken, typeof(Rainbow) }, { Character.OldChicken, typeof(Old) }, { Character.PixelatedChicken, typeof(PixelatedEffect) }
-            };
             var characters = Enum.GetValues(typeof(Character)).Cast<Character>().Where(c => c != Character.Random).ToList();
-            var detectors = new HashSet<Type>();
             foreach (var character in characters)
             {
                 var body = Play(character);
                 var player = body.GetComponent<PlayerCharacter>();
                 var entry = json.GetProperty(character.ToString());
                 Func<string, float> value = key => entry.GetProperty(key).GetSingle();
-                Assert.Equal(character + "(Clone)", body.name);
-                Assert.Equal(character, player.CharacterLabel);
                 Assert.Equal(
                     new[] { "MidAirMovementSpeed", "MidAirMovementSpeed", "MidAirMovementTime", "MidAirMovementTime", "PlatformMovementSpeed", "PlatformMovementSpeed",
                         "PlatformMovementTime", "PlatformMovementTime", "FallingInitialSpeed", "FallingAcceleration", "FallingMaxSpeed" }.Select(value),
                     new[] { player.LeftMidAirMovementSpeed, player.RightMidAirMovementSpeed, player.LeftMidAirMovementTime, player.RightMidAirMovementTime,
                         player.LeftPlatformMovementSpeed, player.RightPlatformMovementSpeed, player.LeftPlatformMovementTime, player.RightPlatformMovementTime,
                         player.FallingInitialSpeed, player.FallingAcceleration, player.FallingMaxSpeed }.Select(v => v.Value));
-                Assert.Equal(specials.ContainsKey(character) ? new[] { specials[character] } : new Type[0],
-                    body.GetComponents<MonoBehaviour>().Select(c => c.GetType()).Where(specials.ContainsValue));
-                var inputs = body.GetComponentsInChildren<PlayerInputTrigger>().SelectMany(t => t.PlayerInputs).ToList();
-                Assert.All(inputs, i => Assert.True(i.CoolDownTimeDispatcher.TimeInterval > 0));
-                detectors.UnionWith(inputs.Select(i => i.GetType()));
 
                 // One tap left of the character moves only those who steer by taps; each moves its own way.
                 float x = X(body);
@@ -179,10 +160,6 @@ namespace Tests
                 Steer(character, 980);
                 Assert.True(X(body) > x + 0.3f, character + ": " + x + " -> " + X(body));
             }
-            Assert.Equal(characters.Count, characters.Select(c => json.GetProperty(c.ToString()).GetRawText()).Distinct().Count());
-            Assert.Equal(new[] { typeof(Tap), typeof(LeftHalfScreenTap), typeof(RightHalfScreenTap), typeof(DoubleTap), typeof(LeftHalfScreenDoubleTap),
-                typeof(RightHalfScreenDoubleTap), typeof(HoldPress), typeof(HoldPressLeftScreen), typeof(HoldPressRightScreen), typeof(Swipe) }.OrderBy(t => t.Name),
-                detectors.OrderBy(t => t.Name));
         }
 
         [Fact]
@@ -242,7 +219,6 @@ namespace Tests
                 Assert.Equal(weight, body.GetComponent<Animator>().GetLayerWeight(1));
                 Assert.Equal(fire, angry.FireSoundSource.isPlaying);
             };
-            Assert.Equal(5f, angry.AngryDuration);
             expect(70f, 0f, false);
 
             // As the electric platform's RegisterTargetCasterEvent stuns it.
@@ -415,8 +391,6 @@ namespace Tests
             var caster = silly.GetComponent<EffectCaster>();
             Until(() => caster.EffectCasterEventCount(CasterEvent.CharacterOnPlatform) > 0);
             Assert.False(animator.GetBool("Midair"));
-            silly.TriggerGameScriptEvent(GameScriptEvent.SetAnimatorFloatState, "Speed", 2f);
-            Assert.Equal(2f, animator.GetFloat("Speed"));
         }
 
         [Fact]

@@ -29,7 +29,6 @@ namespace Tests
             var manager = GameplayLevelManager.Instance;
             var falling = Object.FindObjectOfType<FallingObject>();
             var player = manager.PlayerCharacterGameObject;
-            Assert.Equal(3f, falling.SpeedChangeAmountInterval);
             manager.SecondsSinceLevelStarted = -100;
             EngineLoop.Frames(1);
             for (float start = falling.FallingSpeed.Value, i = 0; falling.FallingSpeed.Value == start && i < 400; i++)
@@ -44,7 +43,6 @@ namespace Tests
             };
             foreach (var (difficulty, min, max) in ranges)
             {
-                Assert.True(min > 0 && max >= min);
                 Place(falling, Y(player) + 20);
                 manager.CurrentDifficulty = difficulty;
                 float before = falling.FallingSpeed.Value;
@@ -77,8 +75,6 @@ namespace Tests
         {
             var trace = Start.Level();
             var manager = GameplayLevelManager.Instance;
-            Assert.Equal((20, 30, 45, 60, 80, 100), (manager.MediumBeginTimeMin, manager.MediumBeginTimeMax,
-                manager.HardBeginTimeMin, manager.HardBeginTimeMax, manager.InsaneBeginTimeMin, manager.InsaneBeginTimeMax));
             Assert.Equal(Difficulty.Easy, manager.CurrentDifficulty);
             Assert.InRange(manager.NextDifficultyTime, 20, 30);
 

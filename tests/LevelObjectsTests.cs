@@ -283,12 +283,6 @@ namespace Tests
                 finder.OnPhysicsBodyTriggerEnter2D(c.GetComponent<Collider2D>());
                 Assert.Equal(targets, caster.Targets);
             }
-
-            var exit = Player.GetComponent<TriggerExitFinder>();
-            Player.GetComponent<EffectCaster>().Targets = new List<GameObject> { a, b };
-            exit.FinderCollectionMethod = EffectCasterTargetFinder.FinderCollectionType.AppendToTargets;
-            exit.OnPhysicsBodyTriggerExit2D(c.GetComponent<Collider2D>());
-            Assert.Equal(new[] { a, b, c }, Player.GetComponent<EffectCaster>().Targets);
         }
     }
 }

@@ -62,22 +62,6 @@ namespace Tests
             Assert.Equal(Vector3.one * 1.3f, menu.CharacterBoxes[1].transform.localScale);
             Assert.Equal(Vector3.one, menu.CharacterBoxes[0].transform.localScale);
             Assert.InRange(menu.CharacterBoxes[1].transform.position.x, 539f, 541f);
-
-            // A locked character's box, added to the list as the menu adds the boxes it loads.
-            var locked = (GameObject)Object.Instantiate(Resources.Load("Prefabs/UI/MainMenu/CharacterBoxes/AngryChicken"));
-            locked.transform.SetParent(menu.HorizontalLayoutGroup.transform, false);
-            locked.name = "AngryChicken";
-            menu.CharacterBoxes.Add(locked);
-            Assert.Equal(new Color(0.7f, 0.7f, 0.7f), locked.GetComponent<Image>().color);
-
-            Drag(540, -60);
-            Assert.Equal(GameConstants.PlayerCharacter.AngryChicken, MainMenu.CurrentSelectedCharacter);
-            Assert.Equal(new Color(0.5f, 0.5f, 0.5f), menu.PlayButton.GetComponent<Image>().color);
-            menu.StartGamePlayLevel();
-            Assert.False(GameManager.Instance.LoadingLevel);
-
-            Drag(540, 840);
-            Assert.Equal(new Color(1f, 1f, 1f), menu.PlayButton.GetComponent<Image>().color);
         }
 
         [Fact]

@@ -24,8 +24,7 @@ namespace Tests
         {
             _trace = Start.Game(Start.NewDataFolder(), 1);
             prepare(PlayerPrefManager.Instance);
-            for (int i = 0; i < 6000 && !_trace.ToString().Contains("ShowScoreScreen"); i++)
-                EngineLoop.Frames(1);
+            Start.Until(() => _trace.ToString().Contains("ShowScoreScreen"), 6000);
             var shown = Regex.Match(_trace.ToString(), "Event: ShowScoreScreen (\\d+) ");
             Assert.True(shown.Success, _trace.ToString());
             _score = int.Parse(shown.Groups[1].Value);
@@ -135,10 +134,13 @@ namespace Tests
 
             screen = EndRun(nearlyFull);
             EngineLoop.Frames(600);
-            // The ad's result does not come back from the stand-in; the game hears it failed.
+            // Another show takes the fetched ad; AdsManager, enabled again, hears the tap's ad incomplete.
             HZIncentivizedAd.SetDisplayListener((state, tag) => { });
+            HZIncentivizedAd.Show();
+            AdsManager.Instance.gameObject.SetActive(false);
+            AdsManager.Instance.gameObject.SetActive(true);
             screen.WatchAd();
-            new Commands().Run("event OnAdsFailed");
+            Assert.Contains("Event: OnAdsFailed", _trace.ToString());
             Assert.False(screen.AdsButton.activeSelf);
             Assert.Equal(0f, screen.RewardBoostSlider.value);
             EngineLoop.Frames(600);

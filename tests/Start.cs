@@ -24,13 +24,22 @@ namespace Tests
             return Path.Combine(DataFolders, Guid.NewGuid().ToString("N"));
         }
 
-        public static StringWriter Game(string dataFolder, int frames = 0)
+        public static StringWriter Game(string dataFolder, int frames = 0, bool testing = false)
         {
             var trace = new StringWriter();
             EngineLoop.Output = trace;
-            Example.Game.Start(dataFolder, 1);
+            Example.Game.Start(dataFolder, 1, testing);
             EngineLoop.Frames(frames);
             return trace;
+        }
+
+        /// <summary>A returning player's start on the data folder: a start that marks the tutorial played, then one at the main menu.</summary>
+        public static StringWriter ReturningPlayer(string dataFolder, int frames = 150)
+        {
+            Game(dataFolder, 1);
+            PlayerPrefManager.Instance.SetTutorialPlayed();
+            EngineLoop.Quit();
+            return Game(dataFolder, frames);
         }
 
         /// <summary>Steps frames until done, at most limit of them; whether it is done.</summary>

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Assets.Scripts.GameScripts.GameLogic.LevelLogic;
 using Assets.Scripts.GameScripts.GameLogic.UI;
@@ -15,16 +14,6 @@ namespace Tests
 {
     public class TestingTests
     {
-        /* The testing build's start: the boot scene with the token, on a fresh data folder. */
-        static StringWriter TestingBuild()
-        {
-            var trace = new StringWriter();
-            EngineLoop.Output = trace;
-            Example.Game.Start(Start.NewDataFolder(), 1, true);
-            EngineLoop.Frames(5);
-            return trace;
-        }
-
         static LevelTesting Menu => Object.FindObjectOfType<LevelTesting>();
 
         static string Shown(string text) => GameObject.Find(text).GetComponent<UnityEngine.UI.Text>().text;
@@ -53,7 +42,7 @@ namespace Tests
         [Fact]
         public void TheTokenOpensTheTestingMenuWhichListsEveryPlayableLevelAndCharacterAndWrapsAround()
         {
-            TestingBuild();
+            Start.Game(Start.NewDataFolder(), 5, true);
             Assert.Equal("LevelTestingMenu", EngineLoop.ActiveSceneName);
             var menu = Menu;
             Assert.NotNull(menu);
@@ -74,7 +63,7 @@ namespace Tests
         [Fact]
         public void ATestRunPlaysTheChosenPairAndReturnsToTheTestingMenuAtTheDeath()
         {
-            var trace = TestingBuild();
+            var trace = Start.Game(Start.NewDataFolder(), 5, true);
             Choose("LevelSelectionText", "FarmLevel", Menu.SelectNextLevel);
             Choose("CharacterSelectionText", "SillyChicken", Menu.SelectNextCharacter);
             Menu.StartTesting();
@@ -100,11 +89,7 @@ namespace Tests
         [Fact]
         public void TheStudioLogoSplashLoadsTheMainMenuAfterASecond()
         {
-            string data = Start.NewDataFolder();
-            Start.Game(data, 1);
-            PlayerPrefManager.Instance.SetTutorialPlayed();
-            EngineLoop.Quit();
-            Start.Game(data, 120);
+            Start.ReturningPlayer(Start.NewDataFolder(), 120);
 
             GameManager.Instance.LoadLevel(Level.StudioLogoIntroduction, true);
             EngineLoop.Frames(1);
