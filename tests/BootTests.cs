@@ -22,12 +22,7 @@ namespace Tests
         [Fact]
         public void ReturningPlayerIsSentToTheMainMenuBehindTheLoadingScreen()
         {
-            string data = Start.NewDataFolder();
-            Start.Game(data, 1);
-            PlayerPrefManager.Instance.SetTutorialPlayed();
-            EngineLoop.Quit();
-
-            var trace = Start.Game(data, 120).ToString();
+            var trace = Start.ReturningPlayer(Start.NewDataFolder(), 120).ToString();
 
             Assert.Matches(new Regex("Event: StartLoadingScreen.*Event: OnLoadingScreenIntroduced", RegexOptions.Singleline), trace);
             Assert.Equal("MainMenu", EngineLoop.ActiveSceneName);

@@ -29,11 +29,7 @@ namespace Tests
         /* A returning player's session on the data folder, at the main menu. */
         static System.IO.StringWriter Session(string data, int coins = 0)
         {
-            Start.Game(data, 1);
-            PlayerPrefManager.Instance.SetTutorialPlayed();
-            PlayerPrefManager.Instance.ChangeCoinAmountBy(coins);
-            EngineLoop.Quit();
-            return Start.Game(data, 120);
+            return Start.ReturningPlayer(data, 120, prefs => prefs.ChangeCoinAmountBy(coins));
         }
 
         /* A session that opens the two one-time free gifts at the clock's time. */

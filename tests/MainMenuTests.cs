@@ -30,12 +30,7 @@ namespace Tests
         /* A returning player's start on the main menu, after the given changes to the saved data. */
         MainMenu ReturningPlayer(Action<PlayerPrefManager> prepare = null)
         {
-            string data = Start.NewDataFolder();
-            Start.Game(data, 1);
-            PlayerPrefManager.Instance.SetTutorialPlayed();
-            prepare?.Invoke(PlayerPrefManager.Instance);
-            EngineLoop.Quit();
-            _trace = Start.Game(data, 150);
+            _trace = Start.ReturningPlayer(Start.NewDataFolder(), 150, prepare);
             return Object.FindObjectOfType<MainMenu>();
         }
 

@@ -33,11 +33,13 @@ namespace Tests
             return trace;
         }
 
-        /// <summary>A returning player's start on the data folder: a start that marks the tutorial played, then one at the main menu.</summary>
-        public static StringWriter ReturningPlayer(string dataFolder, int frames = 150)
+        /// <summary>A returning player's start on the data folder: a start that marks the tutorial played and makes the given
+        /// changes to the saved data, then one at the main menu.</summary>
+        public static StringWriter ReturningPlayer(string dataFolder, int frames = 150, Action<PlayerPrefManager> prepare = null)
         {
             Game(dataFolder, 1);
             PlayerPrefManager.Instance.SetTutorialPlayed();
+            prepare?.Invoke(PlayerPrefManager.Instance);
             EngineLoop.Quit();
             return Game(dataFolder, frames);
         }
