@@ -375,6 +375,13 @@ namespace Tests
             Assert.True(falling.First > 1.5f * falling.Second, falling.ToString());
             var paused = Push(silly, 1, false, 60);
             Assert.Equal(rising.First + rising.Second, paused.First + paused.Second, 0.05f);
+
+            silly.TriggerGameScriptEvent(GameScriptEvent.PushToDirection, new Vector2(1, 0), 10f, 0.4f, EasingType.Linear, EasingCurve.Out, false);
+            Idle(6);
+            new Example.Commands().Run("event OnPlayerCharacterDie");
+            float dead = X(silly);
+            EngineLoop.Frames(30);
+            Assert.Equal(dead, X(silly), 0.05f);
         }
 
         [Fact]

@@ -104,6 +104,22 @@ namespace Tests
             Assert.True(manager.NextCoinSpawnCount <= 0);
         }
 
+        /* The same noise each time: the value rises by up to 3 with the distance since the object last spawned. */
+        [Fact]
+        public void AnObjectsSpawnValueRisesWithTheDistanceSinceItLastSpawned()
+        {
+            Start.Level();
+            var info = GameplayLevelManager.Instance.LevelObjectSpawningThreads[0].LevelObjectSpawnInfos[0];
+            float Value(float distance)
+            {
+                Random.InitState(7);
+                info.LastSpawnedDistance = distance;
+                return info.ComputeValue(0, Difficulty.Easy, 0, 0);
+            }
+            Assert.Equal(1.5f, Value(info.MaxTimenessDistance / 2) - Value(0), 3);
+            Assert.Equal(3f, Value(info.MaxTimenessDistance * 2) - Value(0), 3);
+        }
+
         [Fact]
         public void PauseStopsTheLevelsTimeAndResumeRestartsIt()
         {

@@ -77,15 +77,20 @@ namespace Tests
             Assert.Equal(level, GameManager.Instance.CurrentLevel);
 
             trace = Session(data);
-            PlayerPrefManager.Instance.UnlockNewLevel(Level.LEDLevel);
-            PlayerPrefManager.Instance.UnlockNewLevel(Level.FarmLevel);
             foreach (PlayerCharacter each in Enum.GetValues(typeof(PlayerCharacter)))
                 PlayerPrefManager.Instance.UnlockNewCharacter(each);
             GameManager.Instance.LoadLevel(Level.NonFreeGiftLottery);
             EngineLoop.Frames(120);
             Live<GiftLotteryLogic>().StartGiftLottery();
             EngineLoop.Frames(600);
-            Assert.Equal(300, PlayerPrefManager.Instance.GetCurrentCoinAmount());
+            Assert.True(PlayerPrefManager.Instance.IsLevelUnlocked(Level.LEDLevel) && PlayerPrefManager.Instance.IsLevelUnlocked(Level.FarmLevel));
+            Assert.Empty(Live<GiftLotteryLogic>().RunOutOfGiftText.text);
+
+            GameManager.Instance.LoadLevel(Level.NonFreeGiftLottery);
+            EngineLoop.Frames(120);
+            Live<GiftLotteryLogic>().StartGiftLottery();
+            EngineLoop.Frames(600);
+            Assert.Equal(200, PlayerPrefManager.Instance.GetCurrentCoinAmount());
             Assert.Contains("Event: RevealCoinGift 100", trace.ToString());
             Assert.NotEmpty(Live<GiftLotteryLogic>().RunOutOfGiftText.text);
             Live<GiftLotteryLogic>().EndLotteryScreen();

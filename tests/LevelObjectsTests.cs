@@ -64,12 +64,15 @@ namespace Tests
             Level();
             var character = Player.GetComponent<PlayerCharacter>();
             var ice = Spawn('S');
+            Under<OnPlayerCharacterEnterPlatformTrigger>(ice, "Freeze").PlayerCharacterFilterReversed = true;
             DropOn(ice);
             EngineLoop.Frames(40);
 
             Assert.Equal(character.LeftPlatformMovementSpeed.InitialValue + 3, character.LeftPlatformMovementSpeed.Value);
             Assert.Equal(character.RightMidAirMovementTime.InitialValue + 0.5f, character.RightMidAirMovementTime.Value, 3);
             Assert.Equal(1, Playing("Freeze"));
+            var freeze = Object.FindObjectsOfType<ParticleEffect>().Single(p => p.name == "Freeze(Clone)");
+            Assert.Equal(Player.transform.position.y, freeze.transform.position.y, 0.2f);
 
             Player.transform.position += new Vector3(0, 5, 0);
             EngineLoop.Frames(2);
@@ -162,10 +165,11 @@ namespace Tests
         {
             Level();
             var cloud = Spawn('T');
+            Under<OnPlayerCharacterEnterPlatformTriggerTrigger>(cloud, "Strike").PlayerCharacterFilterReversed = true;
             DropOn(cloud);
             for (int i = 0; i < 60 && Stuns(Player) == 0; i++)
                 EngineLoop.Frames(1);
-            Assert.True(Stuns(Player) > 0);
+            Assert.Equal(1, Stuns(Player));
             Assert.True(Playing("ElectricShock") > 0);
             for (int i = 0; i < 120 && Player.transform.position.y > cloud.transform.position.y - 2; i++)
                 EngineLoop.Frames(1);

@@ -15,7 +15,7 @@ namespace Tests
         public void TextIsParsedIntoEachModifierKind()
         {
             var list = LevelObjectTextSpawnModifierList.Parse(
-                "B(P 0.25) E(0.125) I(B(P 0.25)) C(0.3)(B(P 0.25))(0.7)(E(0.25)) F(B(P 0.25) E(0.25))(E(0.5)) +(B(P 0.25))(E(0.25)) -(B(P 0.25))(B(P 0.25))");
+                "B(P 0.25) E(0.125) I(B(P 0.25)) C(0.3)(B(P 0.25))(0.7)(E(0.25)) F(B(P 0.25) E(0.25))(E(0.5)) +(B(P 0.25))(E(0.25)) -(B(P 0.25))(B(P 0.25)) B(P 0.25)");
             T Next<T>(LevelObjectTextSpawnModifier m) => Assert.IsType<T>(list.Modifiers[m.NextModifierIndex]);
             T At<T>(int index) => Assert.IsType<T>(list.Modifiers[index]);
 
@@ -36,7 +36,8 @@ namespace Tests
             Assert.Equal(2, enable.ContentIndices.Count);
             var disable = Next<DisableOne>(enable);
             Assert.Equal(new[] { typeof(BaseFactory), typeof(BaseFactory) }, disable.ContentIndices.Select(i => list.Modifiers[i].GetType()));
-            Assert.Equal(-1, disable.NextModifierIndex);
+            Assert.False(Next<BaseFactory>(disable).IgnoreSpawnSpace);
+            Assert.Single(list.Modifiers, m => m is BaseFactory b && b.IgnoreSpawnSpace);
 
             var levels = new[] { GameConstants.Level.DefaultLevel, GameConstants.Level.LEDLevel, GameConstants.Level.FarmLevel };
             var kinds = levels.SelectMany(l => LevelTexts.InitialThreads(l).Concat(LevelTexts.Threads(l)))

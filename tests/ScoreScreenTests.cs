@@ -96,7 +96,7 @@ namespace Tests
             Assert.Equal(boost > 0, screen.AdsButton.activeSelf);
             AssertBarAt(boost > 0 ? end + boost : 0, screen.RewardBoostSlider);
             var saves = PlayerPrefManager.Instance;
-            Assert.Equal(end + boost, saves.GetCurrentRewardScore());
+            Assert.Equal(end, saves.GetCurrentRewardScore());
             Assert.True(saves.GetFirstRewardBoostUsed());
             Assert.Equal(branch != "first" && branch != "second, too far along", saves.GetSecondRewardBoostUsed());
             Assert.Equal(branch != "first" && !branch.StartsWith("second"), saves.GetThirdRewardBoostUsed());
@@ -125,6 +125,7 @@ namespace Tests
             Assert.True(screen.AdsButton.activeSelf);
             screen.WatchAd();
             Assert.Contains("Event: OnAdsFinished", _trace.ToString());
+            Assert.Equal(1000, PlayerPrefManager.Instance.GetCurrentRewardScore());
             Assert.False(screen.AdsButton.activeSelf);
             Assert.Equal(0f, screen.RewardBoostSlider.value);
             AssertBarAt(end, screen.RewardSlider);
@@ -141,6 +142,7 @@ namespace Tests
             AdsManager.Instance.gameObject.SetActive(true);
             screen.WatchAd();
             Assert.Contains("Event: OnAdsFailed", _trace.ToString());
+            Assert.Equal(end, PlayerPrefManager.Instance.GetCurrentRewardScore());
             Assert.False(screen.AdsButton.activeSelf);
             Assert.Equal(0f, screen.RewardBoostSlider.value);
             EngineLoop.Frames(600);

@@ -734,7 +734,7 @@ namespace Assets.Scripts.Managers
                 var timenessBase =
                     3 * Easing.EaseIn(
                             Mathf.Max(
-                                1,
+                                0,
                                 Mathf.Min(
                                     1,
                                     Mathf.Abs(LastSpawnedDistance - currentSpawnDistance) / MaxTimenessDistance

@@ -56,7 +56,7 @@ namespace Assets.Scripts.Managers
                 return defaultValue;
             }
 
-            return _localizationJson[key] ?? defaultValue;
+            return (string)_localizationJson[key] ?? defaultValue;
         }
 
         protected override void Initialize()

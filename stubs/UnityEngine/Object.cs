@@ -156,10 +156,7 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine) => Scheduler.Stop(routine);
 
-        /* Only routines started by name could be stopped by name; none are, so this stops nothing, as in Unity. */
-        public void StopCoroutine(string methodName)
-        {
-        }
+        public void StopAllCoroutines() => Scheduler.StopAll(this);
     }
 
     public class ScriptableObject : Object

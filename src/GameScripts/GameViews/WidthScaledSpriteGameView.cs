@@ -1,7 +1,7 @@
 /*
  * Sprite view resized for screens that are not 16:9. The first initialization multiplies the
  * transform's scale by a factor, computed once, that converts its standard width to current screen
- * units. Width and Height also apply that factor.
+ * units. The bounds carry that factor from then on; Width and Height apply it to the extra padding.
  */
 using UnityEngine;
 using Assets.Scripts.Constants;
@@ -30,8 +30,8 @@ namespace Assets.Scripts.GameScripts.GameViews
             }
         }
 
-        public override float Width { get { return base.Width * Scale; } }
-        public override float Height { get { return base.Height * Scale; } }
+        public override float Width { get { return Renderer.bounds.size.x + ExtraWidth * Scale; } }
+        public override float Height { get { return Renderer.bounds.size.y + ExtraHeight * Scale; } }
 
         protected override void FirstTimeInitialize()
         {

@@ -23,7 +23,7 @@ namespace Assets.Scripts.ScripableObjects.LevelObjectTextSpawnModifiers
 
 			var contents = ParseMultipleContentSymbol(reader);
 
-			var nextModifier = ParseNextModifierSymbol(modifiers, reader, ref currentIndex, true, prefabMap);
+			var nextModifier = ParseNextModifierSymbol(modifiers, reader, ref currentIndex, ignoreSpawnSpace, prefabMap);
 			ProcessParsedNextModifier(modifiers, nextModifier, ref currentIndex);
 			ProcessContents(modifiers, contents, ContentIndices, ref currentIndex, ignoreSpawnSpace, prefabMap);
 		}

@@ -21,7 +21,7 @@ namespace Assets.Scripts.ScripableObjects.LevelObjectTextSpawnModifiers
 		{
 			var containedReader = new StringReader(ParseSingleContentSymbol(reader));
 
-			var nextModifier = ParseNextModifierSymbol(modifiers, reader, ref currentIndex, true, prefabMap);
+			var nextModifier = ParseNextModifierSymbol(modifiers, reader, ref currentIndex, ignoreSpawnSpace, prefabMap);
 			ProcessParsedNextModifier(modifiers, nextModifier, ref currentIndex);
 
 			var modifier = ParseNextModifierSymbol(modifiers, containedReader, ref currentIndex, true, prefabMap);

@@ -11,8 +11,8 @@
  *   C(c)(mods)...   ChooseOneByChance: one of the mods, each after its chance c (0 to 1)
  *   F(mods)(mods).. Flippable: the mods in order or reversed
  *   +(mods)(mods).. EnableOne: one of the mods spawns; -(mods)(mods).. DisableOne: all but one do
- * Objects written after I, + or - take no width. A row is as tall as its tallest object's cell,
- * which takes its size S of the screen's height, e.g. "B(P 0.25) E(0.5) B(P 0.25)" is 2.5 tall.
+ * A row is as tall as its tallest object's cell, which takes its size S of the screen's height,
+ * e.g. "B(P 0.25) E(0.5) B(P 0.25)" is 2.5 tall.
  */
 using System;
 using System.Collections;

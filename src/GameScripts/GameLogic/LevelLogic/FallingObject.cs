@@ -267,7 +267,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.LevelLogic
         {
             // Writes the sum times the screen multiplier, e.g. a target of 6 plus a catch-up of 2
             // on a 1.125 screen gives 9.
-            if (!Mathf.Approximately(_targetedFallingSpeed + _catchUpSpeed, FallingSpeed.Value))
+            if (!Mathf.Approximately((_targetedFallingSpeed + _catchUpSpeed) * _fallingSpeedMultipler, FallingSpeed.Value))
                 FallingSpeed.Value = (_targetedFallingSpeed + _catchUpSpeed) * _fallingSpeedMultipler;
         }
 

@@ -261,6 +261,11 @@ namespace Assets.Scripts.GameScripts.GameLogic.LevelLogic
                 return GameConstants.GiftPriceType.Character;
             }
 
+            if (HasValidLevelPrice())
+            {
+                return GameConstants.GiftPriceType.Level;
+            }
+
             return GameConstants.GiftPriceType.Coin;
         }
 

@@ -306,7 +306,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.LevelLogic
         [GameScriptEvent(GameScriptEvent.SpawnParticleEffectAtCharacterCenter)]
         public void SpawnParticleEffectAtCharacterCenter(GameplayCharacterParticleSystemManager.CharacterParticleEffect particleEffect, float emission, float time)
         {
-            GameplayCharacterParticleSystemManager.Instance.ParticleCache[particleEffect].SpawnPrefab(new Vector3(this.BodyCenterPosition.transform.position.x, this.FootBasePosition.transform.position.y, 0), o =>
+            GameplayCharacterParticleSystemManager.Instance.ParticleCache[particleEffect].SpawnPrefab(new Vector3(this.BodyCenterPosition.transform.position.x, this.BodyCenterPosition.transform.position.y, 0), o =>
             {
                 var par = o.GetComponent<ParticleEffect.ParticleEffect>();
                 par.Play(emission, time);
@@ -316,7 +316,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.LevelLogic
         [GameScriptEvent(GameScriptEvent.SpawnParticleEffectAtPoint)]
         public void SpawnParticleEffectAtPoint(Vector2 point, GameplayCharacterParticleSystemManager.CharacterParticleEffect particleEffect, float emission, float time)
         {
-            GameplayCharacterParticleSystemManager.Instance.ParticleCache[particleEffect].SpawnPrefab(new Vector3(this.FootBasePosition.transform.position.x, this.FootBasePosition.transform.position.y, 0), o =>
+            GameplayCharacterParticleSystemManager.Instance.ParticleCache[particleEffect].SpawnPrefab(new Vector3(point.x, point.y, 0), o =>
             {
                 var par = o.GetComponent<ParticleEffect.ParticleEffect>();
                 par.Play(emission, time);

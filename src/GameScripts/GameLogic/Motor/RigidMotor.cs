@@ -3,7 +3,7 @@
  * OneTimePush spreads pushes over a set time, shaping each step's speed with an easing curve. The
  * eased loop runs once per physics step and waits without advancing while the game is paused.
  * Every FixedUpdate scales the velocity down, so the body keeps moving only while forces keep
- * arriving, and the player's death zeroes its velocity.
+ * arriving, and the player's death zeroes its velocity and stops its pushes.
  */
 using System.Collections;
 using Assets.Scripts.Attributes;
@@ -43,7 +43,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.Motor
         public void OnPlayerCharacterDie()
         {
             Rigidbody.velocity = Vector2.zero;
-            StopCoroutine("OneTimePushCooroutine");
+            StopAllCoroutines();
         }
 
         [GameScriptEvent(GameScriptEvent.PushToDirection)]

@@ -243,7 +243,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
             {
                 MiddleGiftButton.TriggerGameScriptEvent(GameScriptEvent.SetAnimatorBoolState, "Shake", false);
                 button.interactable = false;
-                image.color = new Color(150, 150, 150);
+                image.color = new Color(150f / 255f, 150f / 255f, 150f / 255f);
             }
         }
 

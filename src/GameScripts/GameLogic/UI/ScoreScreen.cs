@@ -3,7 +3,7 @@
  * adds it to the saved gift progress, applying either a one-time boost or an ad boost. It saves
  * the new total and starts a coroutine that fills the slider toward it. If the bar reaches the
  * limit, the gift button unlocks. Otherwise a positive ad boost shows the ad button, and the
- * ad-finished event animates the bar on to the boosted total. Shared flags ignore repeated taps
+ * ad-finished event saves the boosted total and animates the bar on to it. Shared flags ignore repeated taps
  * and block leaving while an ad is playing.
  */
 using System;
@@ -223,6 +223,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
 				{
 					PlayShowMostScoreSoundEffect(ScoreUpSoundEffect);
 				}
+				soundFlag = (soundFlag + 1) % 2;
 
 				yield return new WaitForSeconds(Time.deltaTime);
 			}
@@ -245,7 +246,6 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
 				AdsButton.SetActive(true);
 				// Previews on the second slider where the bar would end after the ad.
 				RewardBoostSlider.value = (targetScore + _boostScore) / (float)RewardGiftScoreLimit;
-				PlayerPrefManager.Instance.SetCurrentRewardScore((int)(targetScore + _boostScore));
 			}
 		}
 
@@ -257,6 +257,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
 			_watchingAd = false;
 			AdsButton.SetActive(false);
 			RewardBoostSlider.value = 0;
+			PlayerPrefManager.Instance.SetCurrentRewardScore((int)(_originalTargetScore + _boostScore));
 
 			StartCoroutine(UpdateTargetScoreAgainHelper());
 		}

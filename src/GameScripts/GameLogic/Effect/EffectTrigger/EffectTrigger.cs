@@ -164,8 +164,8 @@ namespace Assets.Scripts.GameScripts.GameLogic.Effect.EffectTrigger
                 }
             }
             Caster.TriggerGameScriptEvent(GameScriptEvent.EffectCastFinished, this);
-            IsActivated = false;
             ActivatingCount--;
+            IsActivated = ActivatingCount > 0;
         }
 
         protected virtual void UpdateTargets()

@@ -20,6 +20,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.Effect.EffectTrigger
             {
                 _target = obj;
                 Activate();
+                return;
             }
             if ((PlayerCharacterFilterReversed && !PlayerCharacterLabelsFilter.Contains(playerCharacter.CharacterLabel)) ||
                 (!PlayerCharacterFilterReversed && PlayerCharacterLabelsFilter.Contains(playerCharacter.CharacterLabel)))
@@ -54,6 +55,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.Effect.EffectTrigger
             {
                 _target = obj;
                 Activate();
+                return;
             }
             if ((PlayerCharacterFilterReversed && !PlayerCharacterLabelsFilter.Contains(playerCharacter.CharacterLabel)) ||
                 (!PlayerCharacterFilterReversed && PlayerCharacterLabelsFilter.Contains(playerCharacter.CharacterLabel)))
