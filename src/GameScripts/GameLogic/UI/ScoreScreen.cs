@@ -3,8 +3,8 @@
  * adds it to the saved gift progress, applying either a one-time boost or an ad boost. It saves
  * the new total and starts a coroutine that fills the slider toward it. If the bar reaches the
  * limit, the gift button unlocks. Otherwise a positive ad boost shows the ad button, and the
- * ad-finished event saves the boosted total and animates the bar on to it. Shared flags ignore repeated taps
- * and block leaving while an ad is playing.
+ * ad-finished event saves the boosted total and animates the bar on to it. Shared flags ignore
+ * repeated taps and block leaving while an ad is playing.
  */
 using System;
 using System.Collections;
