@@ -306,21 +306,13 @@ namespace Assets.Scripts.GameScripts.GameLogic.LevelLogic
         [GameScriptEvent(GameScriptEvent.SpawnParticleEffectAtCharacterCenter)]
         public void SpawnParticleEffectAtCharacterCenter(GameplayCharacterParticleSystemManager.CharacterParticleEffect particleEffect, float emission, float time)
         {
-            GameplayCharacterParticleSystemManager.Instance.ParticleCache[particleEffect].SpawnPrefab(new Vector3(this.BodyCenterPosition.transform.position.x, this.BodyCenterPosition.transform.position.y, 0), o =>
-            {
-                var par = o.GetComponent<ParticleEffect.ParticleEffect>();
-                par.Play(emission, time);
-            });
+            GameplayCharacterParticleSystemManager.Instance.ParticleCache[particleEffect].SpawnPrefab(new Vector3(this.BodyCenterPosition.transform.position.x, this.BodyCenterPosition.transform.position.y, 0), o => o.GetComponent<ParticleEffect.ParticleEffect>().Play(emission, time));
         }
 
         [GameScriptEvent(GameScriptEvent.SpawnParticleEffectAtPoint)]
         public void SpawnParticleEffectAtPoint(Vector2 point, GameplayCharacterParticleSystemManager.CharacterParticleEffect particleEffect, float emission, float time)
         {
-            GameplayCharacterParticleSystemManager.Instance.ParticleCache[particleEffect].SpawnPrefab(new Vector3(point.x, point.y, 0), o =>
-            {
-                var par = o.GetComponent<ParticleEffect.ParticleEffect>();
-                par.Play(emission, time);
-            });
+            GameplayCharacterParticleSystemManager.Instance.ParticleCache[particleEffect].SpawnPrefab(new Vector3(point.x, point.y, 0), o => o.GetComponent<ParticleEffect.ParticleEffect>().Play(emission, time));
         }
 
         public void PlaySingleAudioClip(AudioClip clip)

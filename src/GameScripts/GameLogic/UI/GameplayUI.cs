@@ -279,11 +279,11 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
 
         protected void Update()
         {
-            if (_pos == Vector3.zero && (CoinIconImage.gameObject.transform.localPosition != Vector3.zero))
+            if (_pos == Vector3.zero && (CoinIconImage.transform.localPosition != Vector3.zero))
             {
-                _pos = new Vector3(CoinIconImage.gameObject.transform.localPosition.x,
-                    CoinIconImage.gameObject.transform.localPosition.y + 60.0f,
-                    CoinIconImage.gameObject.transform.localPosition.z);
+                _pos = new Vector3(CoinIconImage.transform.localPosition.x,
+                    CoinIconImage.transform.localPosition.y + 60.0f,
+                    CoinIconImage.transform.localPosition.z);
             }
 
             if (_pos != Vector3.zero)

@@ -50,7 +50,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
         {
             ResourceRequest async = Resources.LoadAsync(LevelPriceImageFolderPath + level);
             yield return async;
-            PriceGameObject = Instantiate(async.asset as GameObject, ScaleConstant.CenterScreenCoordinate, Quaternion.identity) as GameObject;
+            PriceGameObject = Instantiate(async.asset as GameObject, ScaleConstant.CenterScreenCoordinate, Quaternion.identity);
 			PriceGameObject.transform.SetParent(CanvasGameObject.transform, false);
 			PriceGameObject.transform.localScale = Vector3.zero;
 
@@ -69,7 +69,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
         {
             ResourceRequest async = Resources.LoadAsync(CharacterPriceImageFolderPath + character);
             yield return async;
-            PriceGameObject = Instantiate(async.asset as GameObject, ScaleConstant.CenterScreenCoordinate, Quaternion.identity) as GameObject;
+            PriceGameObject = Instantiate(async.asset as GameObject, ScaleConstant.CenterScreenCoordinate, Quaternion.identity);
 			PriceGameObject.transform.SetParent(CanvasGameObject.transform, false);
 			PriceGameObject.transform.localScale = Vector3.zero;
             PriceGameObject.transform.SetSiblingIndex(PriceGameObject.transform.GetSiblingIndex() - 1);
@@ -95,7 +95,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
 
             ResourceRequest async = Resources.LoadAsync(coinPrefabPath);
             yield return async;
-            PriceGameObject = Instantiate(async.asset as GameObject, ScaleConstant.CenterScreenCoordinate, Quaternion.identity) as GameObject;
+            PriceGameObject = Instantiate(async.asset as GameObject, ScaleConstant.CenterScreenCoordinate, Quaternion.identity);
 			PriceGameObject.transform.SetParent(CanvasGameObject.transform, false);
 			PriceGameObject.transform.localScale = Vector3.zero;
             PriceGameObject.transform.SetSiblingIndex(PriceGameObject.transform.GetSiblingIndex() - 1);

@@ -140,7 +140,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
         {
             yield return StartCoroutine(LoadLevelSelectionImages());
             yield return StartCoroutine(LoadChracterBoxes());
-            CharacterBoxesUIListInitialPosition = CharacterBoxesUIList.transform.parent.transform.position;
+            CharacterBoxesUIListInitialPosition = CharacterBoxesUIList.transform.parent.position;
             CurrentSelectedBox.TriggerGameScriptEvent(GameScriptEvent.OnCharacterSelectionBoxChoosen);
             UpdateGiftCoinAmount();
             UpdateFreeGift();
@@ -279,9 +279,6 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
 
         private void UpdateFreeGift()
         {
-            FreeGiftInText.enabled = false;
-            FreeGiftTimerText.enabled = false;
-            _showFreeGiftTimer = false;
             FreeGiftInText.enabled = false;
             FreeGiftTimerText.enabled = false;
             _showFreeGiftTimer = false;
@@ -489,14 +486,13 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
                 yield return resourceRequest;
                 if (resourceRequest != null && resourceRequest.asset != null)
                 {
-                    GameObject characterBox = resourceRequest.asset as GameObject;
-                    prefabs.Add(characterBox);
+                    prefabs.Add(resourceRequest.asset as GameObject);
                 }
             }
             CharacterBoxes = new List<GameObject>();
             foreach (GameObject prefab in prefabs)
             {
-                GameObject characterbox = Instantiate(prefab, prefab.transform.position, prefab.transform.rotation) as GameObject;
+                GameObject characterbox = Instantiate(prefab, prefab.transform.position, prefab.transform.rotation);
                 BoxesCache.Add(characterbox);
                 characterbox.transform.SetParent(HorizontalLayoutGroup.transform, false);
                 characterbox.name = characterbox.name.Remove(characterbox.name.Length - NumberOfCharacterInPCloneP);
@@ -512,7 +508,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
                 return;
             }
             GameObject closestCharacterBox = CharacterBoxes.OrderBy(b => Mathf.Abs(CharacterBoxesUIListInitialPosition.x - b.transform.position.x)).First();
-            float differenceInX = Mathf.Abs(CharacterBoxesUIListInitialPosition.x - closestCharacterBox.gameObject.transform.position.x);
+            float differenceInX = Mathf.Abs(CharacterBoxesUIListInitialPosition.x - closestCharacterBox.transform.position.x);
             float startSpeedBoost = 0;
             if (CharacterBoxes.First().transform.position.x > CharacterBoxesUIListInitialPosition.x + 5 ||
                 CharacterBoxes.Last().transform.position.x < CharacterBoxesUIListInitialPosition.x - 5)
@@ -521,7 +517,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
             }
             if (differenceInX > 1)
             {
-                CharacterBoxesUIList.transform.Translate(new Vector3((CharacterBoxesUIListInitialPosition.x - closestCharacterBox.gameObject.transform.position.x) > 0 ? 1 : -1, 0, 0) * Time.deltaTime * (differenceInX * 3 + startSpeedBoost));
+                CharacterBoxesUIList.transform.Translate(new Vector3((CharacterBoxesUIListInitialPosition.x - closestCharacterBox.transform.position.x) > 0 ? 1 : -1, 0, 0) * Time.deltaTime * (differenceInX * 3 + startSpeedBoost));
             }
             GameConstants.PlayerCharacter selectedCharacter = closestCharacterBox.name.StringToEnum<GameConstants.PlayerCharacter>();
             if (selectedCharacter != CurrentSelectedCharacter)
@@ -565,15 +561,14 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
                 yield return resourceRequest;
                 if (resourceRequest != null && resourceRequest.asset != null)
                 {
-                    GameObject levelBox = resourceRequest.asset as GameObject;
-                    prefabs.Add(levelBox);
+                    prefabs.Add(resourceRequest.asset as GameObject);
                 }
             }
             LevelImages = new List<GameObject>();
             float nextImageXCoordinate = 0;
             foreach (GameObject prefab in prefabs)
             {
-                GameObject image = Instantiate(prefab, prefab.transform.position, prefab.transform.rotation) as GameObject;
+                GameObject image = Instantiate(prefab, prefab.transform.position, prefab.transform.rotation);
                 BoxesCache.Add(image);
                 image.transform.SetParent(LevelImagesHolder.transform, false);
                 _levelImageDistance = image.GetComponent<RectTransform>().rect.width;

@@ -184,7 +184,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
 
 			_originalTargetScore = targetScore;
 			// Saved before the animation starts, so leaving early keeps the progress.
-			PlayerPrefManager.Instance.SetCurrentRewardScore((int)targetScore);
+			PlayerPrefManager.Instance.SetCurrentRewardScore(targetScore);
 			// turn off interact button
 			GiftButton.interactable = false;
 
@@ -204,7 +204,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
 
 			int soundFlag = 0;
 			// Adds 0.25 of the bar per second, so an empty-to-full fill takes about four seconds.
-			while (RewardSlider.value < targetScore / (float)RewardGiftScoreLimit)
+			while (RewardSlider.value < targetScore / RewardGiftScoreLimit)
 			{
 				// Stops if the scene's UI was destroyed, for example after DestroyImmediate in
 				// BackToMainMenu or RetryLevel.
@@ -213,7 +213,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
 					yield break;
 				}
 
-				if (RewardSlider.value < targetScore / (float)RewardGiftScoreLimit)
+				if (RewardSlider.value < targetScore / RewardGiftScoreLimit)
 				{
 					RewardSlider.value += Time.deltaTime * 0.25f;
 				}
@@ -245,7 +245,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
 
 				AdsButton.SetActive(true);
 				// Previews on the second slider where the bar would end after the ad.
-				RewardBoostSlider.value = (targetScore + _boostScore) / (float)RewardGiftScoreLimit;
+				RewardBoostSlider.value = (targetScore + _boostScore) / RewardGiftScoreLimit;
 			}
 		}
 
@@ -280,7 +280,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
 
 			// Continues from wherever the first animation left the slider up to the original
 			// target plus the boost.
-			while (RewardSlider.value < (_originalTargetScore + _boostScore) / (float)RewardGiftScoreLimit)
+			while (RewardSlider.value < (_originalTargetScore + _boostScore) / RewardGiftScoreLimit)
 			{
 				if (NormalScoreText == null || RewardSlider == null)
 				{

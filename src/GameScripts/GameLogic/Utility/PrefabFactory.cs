@@ -50,7 +50,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.Utility
 
 			for (int i = 0; i < PoolAmount; i++)
 			{
-				var prefab = Instantiate(PrefabGameObject) as GameObject;
+				var prefab = Instantiate(PrefabGameObject);
 				prefab.SetActive(false);
 				prefab.CachePrefabFactory(this);
 				PrefabPool.Add(prefab);
@@ -98,7 +98,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.Utility
 			}
 			else
 			{
-				prefab = Instantiate(PrefabGameObject, position, Quaternion.identity) as GameObject;
+				prefab = Instantiate(PrefabGameObject, position, Quaternion.identity);
 				prefab.CachePrefabFactory(this);
 			}
 

@@ -57,7 +57,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.Effect.EffectTrigger
                     Caster = parent.gameObject.GetComponent<EffectCaster.EffectCaster>();
                     return;
                 }
-                GetCaster(parent.transform.parent);
+                GetCaster(parent.parent);
             }
         }
 

@@ -18,7 +18,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.Effect.EffectTrigger
             {
                 return;
             }
-            _target = obj.gameObject;
+            _target = obj;
             Activate();
         }
         protected override void UpdateTargets()
