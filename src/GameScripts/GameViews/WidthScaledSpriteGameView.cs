@@ -49,7 +49,7 @@ namespace Assets.Scripts.GameScripts.GameViews
         private void CalculateScale()
         {
             // don't waste computation
-            if (Mathf.Approximately(ScaleConstant.CurrentScreenRatio, 16f/9f))
+            if (Mathf.Approximately(ScaleConstant.CurrentScreenRatio, ScaleConstant.StandardScreenRatio))
             {
                 _scale = 1;
             }

@@ -51,7 +51,7 @@ namespace Assets.Scripts.ScripableObjects.LevelObjectTextSpawnModifiers
 			 bool dontSpawnPrefab,
 			 List<Action<GameObject>> onSpawnedActions)
 		{
-			var spawnPosX = ScaleConstant.StandardUnitToCurrentUnit(ObjectSize * 5.625f);
+			var spawnPosX = ScaleConstant.StandardUnitToCurrentUnit(ObjectSize * ScaleConstant.StandardScreenWidthUnit);
 			metaInfo.TotalHeight = Mathf.Max(metaInfo.TotalHeight, ObjectSize * ScaleConstant.CurrentScreenHeightUnit);
 
 			if (!dontSpawnPrefab)

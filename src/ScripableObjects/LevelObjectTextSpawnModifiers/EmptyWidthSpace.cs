@@ -34,7 +34,7 @@ namespace Assets.Scripts.ScripableObjects.LevelObjectTextSpawnModifiers
 			 bool dontSpawnPrefab,
 			 List<Action<GameObject>> onSpawnedActions)
 		{
-			metaInfo.NextSpawnPosX += ScaleConstant.StandardUnitToCurrentUnit(AmountPercentage * 5.625f);
+			metaInfo.NextSpawnPosX += ScaleConstant.StandardUnitToCurrentUnit(AmountPercentage * ScaleConstant.StandardScreenWidthUnit);
 
 			yield return GameplayLevelManager.Instance.StartCoroutine(
 						InvokeNextModifier(

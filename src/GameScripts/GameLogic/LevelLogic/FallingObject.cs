@@ -171,7 +171,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.LevelLogic
         {
             // Computed per Initialize from the current screen ratio, e.g. 2 / 1.778 ≈ 1.125 makes
             // the hazard fall 12.5% faster than on 16:9.
-            _fallingSpeedMultipler = ScaleConstant.CurrentScreenRatio / (16f / 9f);
+            _fallingSpeedMultipler = ScaleConstant.CurrentScreenRatio / ScaleConstant.StandardScreenRatio;
             _lastSpeedChangeTime = Time.time;
             _targetedFallingSpeed = InitialSpeed;
             _catchUpSpeed = 0f;

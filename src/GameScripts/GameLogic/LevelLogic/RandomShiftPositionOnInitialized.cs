@@ -16,7 +16,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.LevelLogic
         {
             this.transform.position = new Vector2(
                 Random.Range(ScaleConstant.CenterScreenCoordinate.x + this.XScreenPercentageMin * ScaleConstant.CurrentScreenWidthUnit, ScaleConstant.CenterScreenCoordinate.x + this.XScreenPercentageMax * ScaleConstant.CurrentScreenWidthUnit),
-                Random.Range(this.transform.position.y + this.YScreenPercentageMin * 10, this.transform.position.y + this.YScreenPercentageMax * 10)
+                Random.Range(this.transform.position.y + this.YScreenPercentageMin * ScaleConstant.CurrentScreenHeightUnit, this.transform.position.y + this.YScreenPercentageMax * ScaleConstant.CurrentScreenHeightUnit)
                 );
         }
     }

@@ -124,7 +124,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.Motor
             direction = direction.normalized;
             // Speed is scaled by 1000 and by the fixed step: for speed 5 at a 0.02 s step, the
             // force magnitude is 100.
-            Rigidbody.AddForce(direction*speed*1000*Time.fixedDeltaTime);
+            Rigidbody.AddForce(direction*speed*ScaleConstant.SpeedScale*Time.fixedDeltaTime);
             // This event is raised on every call, including each eased step of OneTimePush.
             TriggerGameScriptEvent(GameScriptEvent.OnObjectMove);
         }

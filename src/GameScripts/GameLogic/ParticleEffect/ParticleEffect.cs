@@ -40,7 +40,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.ParticleEffect
             }
             if (Renderer != null)
             {
-                Renderer.sortingLayerName = "Particles";
+                Renderer.sortingLayerName = SortingLayerConstants.SortingLayerNames.Particles;
             }
         }
 

@@ -103,10 +103,10 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
         /// </summary>
         protected override void Initialize()
         {
-            GetComponent<Canvas>().sortingLayerName = "GameplayUI";
-            GetComponent<Canvas>().sortingOrder = 11;
-            PauseScreenCanvasGameObject.GetComponent<Canvas>().sortingLayerName = "PauseScreenUI";
-            PauseScreenCanvasGameObject.GetComponent<Canvas>().sortingOrder = 12;
+            GetComponent<Canvas>().sortingLayerName = SortingLayerConstants.SortingLayerNames.GameplayUI;
+            GetComponent<Canvas>().sortingOrder = (int)SortingLayerConstants.SortingOrder.GameplayUI;
+            PauseScreenCanvasGameObject.GetComponent<Canvas>().sortingLayerName = SortingLayerConstants.SortingLayerNames.PauseScreenUI;
+            PauseScreenCanvasGameObject.GetComponent<Canvas>().sortingOrder = (int)SortingLayerConstants.SortingOrder.PauseScreenUI;
 
             CoinAmountText.text = PlayerPrefManager.Instance.GetCurrentCoinAmount().ToString();
             _cointAmount = PlayerPrefManager.Instance.GetCurrentCoinAmount();

@@ -56,8 +56,8 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
             {
                 _instance = this;
 
-                this.LoadingScreenCanvasGameObject.GetComponent<Canvas>().sortingOrder = 30;
-                this.LoadingScreenCanvasGameObject.GetComponent<Canvas>().sortingLayerName = "LoadingScreenUI";
+                this.LoadingScreenCanvasGameObject.GetComponent<Canvas>().sortingOrder = (int)SortingLayerConstants.SortingOrder.LoadingScreenUI;
+                this.LoadingScreenCanvasGameObject.GetComponent<Canvas>().sortingLayerName = SortingLayerConstants.SortingLayerNames.LoadingScreenUI;
 
                 base.FirstTimeInitialize();
 

@@ -131,8 +131,8 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
             _startedNextScene = false;
             _menuInitialized = false;
             BoxesCache = new List<GameObject>();
-            MainMenuCanvas.GetComponent<Canvas>().sortingLayerName = "MainMenuUI";
-            MainMenuCanvas.GetComponent<Canvas>().sortingOrder = 9;
+            MainMenuCanvas.GetComponent<Canvas>().sortingLayerName = SortingLayerConstants.SortingLayerNames.MainMenuUI;
+            MainMenuCanvas.GetComponent<Canvas>().sortingOrder = (int)SortingLayerConstants.SortingOrder.MainMenuUI;
             StartCoroutine(InitializeMenu());
         }
 

@@ -91,8 +91,8 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
 
 		protected override void Initialize()
 		{
-			NormalScoreCanvasGameObject.GetComponent<Canvas>().sortingLayerName = "ScoreScreenUI";
-			NormalScoreCanvasGameObject.GetComponent<Canvas>().sortingOrder = 13;
+			NormalScoreCanvasGameObject.GetComponent<Canvas>().sortingLayerName = SortingLayerConstants.SortingLayerNames.ScoreScreenUI;
+			NormalScoreCanvasGameObject.GetComponent<Canvas>().sortingOrder = (int)SortingLayerConstants.SortingOrder.ScoreScreenUI;
 		}
 
 		protected override void Deinitialize()
@@ -241,7 +241,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
 			{
 				// Keeps target plus boost within 1000. For example, target 900 with boost 250
 				// gives 100.
-				_boostScore = Mathf.Clamp(_boostScore, 0, 1000 - targetScore);
+				_boostScore = Mathf.Clamp(_boostScore, 0, RewardGiftScoreLimit - targetScore);
 
 				AdsButton.SetActive(true);
 				// Previews on the second slider where the bar would end after the ad.

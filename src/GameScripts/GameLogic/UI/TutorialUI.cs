@@ -16,8 +16,8 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
 
 		protected override void Initialize()
 		{
-			GetComponent<Canvas>().sortingOrder = 20;
-			GetComponent<Canvas>().sortingLayerName = "TutorialScreenUI";
+			GetComponent<Canvas>().sortingOrder = (int)SortingLayerConstants.SortingOrder.TutorialScreenUI;
+			GetComponent<Canvas>().sortingLayerName = SortingLayerConstants.SortingLayerNames.TutorialScreenUI;
 		}
 
 		protected override void Deinitialize()

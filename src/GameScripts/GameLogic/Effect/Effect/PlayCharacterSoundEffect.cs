@@ -21,11 +21,11 @@ namespace Assets.Scripts.GameScripts.GameLogic.Effect.Effect
         {
             if (GameManager.Instance.CurrentLevel == GameConstants.Level.MainMenu)
             {
-                Clip = Resources.Load("Sounds/CharacterSoundEffects/" + MainMenu.CurrentSelectedCharacter + SoundEffect) as AudioClip;
+                Clip = Resources.Load(GameConstants.CharacterSoundEffectPath + MainMenu.CurrentSelectedCharacter + SoundEffect) as AudioClip;
             }
             else
             {
-                Clip = Resources.Load("Sounds/CharacterSoundEffects/" + GameplayLevelManager.Instance.PlayerCharacter + SoundEffect) as AudioClip;
+                Clip = Resources.Load(GameConstants.CharacterSoundEffectPath + GameplayLevelManager.Instance.PlayerCharacter + SoundEffect) as AudioClip;
             }
         }
 
