@@ -103,7 +103,7 @@ namespace Assets.Scripts.GameScripts
             }
         }
 
-        protected void KAKAKAKA(AudioClip clip)
+        protected void PlaySoundEffect(AudioClip clip)
         {
             AudioSource.PlayClipAtPoint(clip, Camera.main.transform.position);
         }

@@ -188,7 +188,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.LevelLogic
         /// </summary>
         protected virtual void Update()
         {
-            UpdateMovingSoundVolume();
+            UpdateMovingSoundPitch();
 
             if (!GameplayLevelManager.Instance.LevelInProcess || GameManager.GameIsPaused)
                 return;
@@ -291,21 +291,21 @@ namespace Assets.Scripts.GameScripts.GameLogic.LevelLogic
         }
 
         /// <summary>
-        /// Hands HitCharacterSound to KAKAKAKA when the player character dies.
+        /// Hands HitCharacterSound to PlaySoundEffect when the player character dies.
         /// </summary>
         [GameEvent(GameEvent.OnPlayerCharacterDie)]
         public void OnPlayerCharacterDie()
         {
-            this.KAKAKAKA(HitCharacterSound);
+            this.PlaySoundEffect(HitCharacterSound);
         }
 
         /// <summary>
-        /// Sets pitch rather than volume. It is 0 when the level is not running or the game is
-        /// paused; otherwise it is 5 / distance clamped to [0.3, 0.8]. For example, 10 units gives
-        /// 0.5, 20 gives 0.3 after clamping 0.25, and 5 or closer gives 0.8. At distance 0 the
-        /// previous pitch is kept, which avoids dividing by zero.
+        /// The pitch is 0 when the level is not running or the game is paused; otherwise it is
+        /// 5 / distance clamped to [0.3, 0.8]. For example, 10 units gives 0.5, 20 gives 0.3 after
+        /// clamping 0.25, and 5 or closer gives 0.8. At distance 0 the previous pitch is kept,
+        /// which avoids dividing by zero.
         /// </summary>
-        void UpdateMovingSoundVolume()
+        void UpdateMovingSoundPitch()
         {
             if (!GameplayLevelManager.Instance.LevelInProcess || GameManager.GameIsPaused)
             {

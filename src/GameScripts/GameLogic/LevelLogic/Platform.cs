@@ -26,7 +26,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.LevelLogic
         [GameScriptEvent(GameScriptEvent.OnPlayerCharacterEnterPlatform)]
         public void OnPlayerCharacterEnterPlatform(Collision2D col, GameObject obj, PlayerCharacter playerCharacter)
         {
-            KAKAKAKA(PlatformLandingSound);
+            PlaySoundEffect(PlatformLandingSound);
 
             if (UseLandingParticle)
             {
@@ -40,7 +40,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.LevelLogic
         }
 
         [GameScriptEvent(GameScriptEvent.OnPlayerCharacterMoveOnPlatform)]
-        public void OnPlayerCharacterStayOnPlatform(GameObject obj, PlayerCharacter playerCharacter)
+        public void OnPlayerCharacterMoveOnPlatform(GameObject obj, PlayerCharacter playerCharacter)
         {
             if (UseMovingParticle && _movingParticleCoolDownTimer > MovingParticleCoolDown)
             {

@@ -36,7 +36,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.LevelLogic
             
             if (colObject.gameObject.tag == "Player" && !this._collected)
             {
-                this.KAKAKAKA(CollectSoundEffect);
+                this.PlaySoundEffect(CollectSoundEffect);
                 
                 this._collected = true;
                 Instantiate(this.CollectEffect, this.transform.position, Quaternion.identity);

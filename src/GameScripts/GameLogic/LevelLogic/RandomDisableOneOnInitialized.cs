@@ -23,7 +23,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.LevelLogic
             this.Chances = new List<float>();
         }
 
-        public void EnableObjectByName(string n)
+        public void DisableObjectByName(string n)
         {
             if (this.RandomChoosenGameObjects != null)
             {

@@ -107,7 +107,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.ParticleEffect
         }
 
         [GameEvent(GameEvent.OnPlayerCharacterDie)]
-        public void OnPlayerCharacterDieAnimationFinished()
+        public void OnPlayerCharacterDie()
         {
             // Effects marked ContinueOnGameFinished keep playing after the player dies.
             if (ContinueOnGameFinished)

@@ -84,11 +84,11 @@ namespace Assets.Scripts.GameScripts.GameLogic.PlayerInput
         public override void OnStationaryTouchCaptured(Touch touch)
         {
             base.OnStationaryTouchCaptured(touch);
-            var isInLevelScreenAftering = InputBlockBoxes == null || InputBlockBoxes.All(box => touch.position.x/Screen.width < box.XMin ||
+            var isOutsideBlockBoxes = InputBlockBoxes == null || InputBlockBoxes.All(box => touch.position.x/Screen.width < box.XMin ||
                                                     touch.position.x/Screen.width > box.XMax ||
                                                     touch.position.y/Screen.height < box.YMin ||
                                                     touch.position.y/Screen.height > box.YMax);
-            if (isInLevelScreenAftering)
+            if (isOutsideBlockBoxes)
             {
                 // The flag does not depend on the touch being tracked, so a hold that began inside
                 // a box still sets it once the touch is stationary outside.
@@ -99,11 +99,11 @@ namespace Assets.Scripts.GameScripts.GameLogic.PlayerInput
         public override void OnMoveTouchCaptured(Touch touch)
         {
             base.OnMoveTouchCaptured(touch);
-            var isInLevelScreenAftering = InputBlockBoxes == null || InputBlockBoxes.All(box => touch.position.x / Screen.width < box.XMin ||
+            var isOutsideBlockBoxes = InputBlockBoxes == null || InputBlockBoxes.All(box => touch.position.x / Screen.width < box.XMin ||
                                                     touch.position.x / Screen.width > box.XMax ||
                                                     touch.position.y / Screen.height < box.YMin ||
                                                     touch.position.y / Screen.height > box.YMax);
-            if (isInLevelScreenAftering)
+            if (isOutsideBlockBoxes)
             {
                 _holdingPress = true;
             }

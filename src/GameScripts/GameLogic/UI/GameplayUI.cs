@@ -198,7 +198,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
         /// Executes the PlayerCharacter OnPlayerCharacterDie event.
         /// </summary>
         [GameEvent(GameEvent.OnPlayerCharacterDie)]
-        public void OnPlayerCharacterDieAnimationFinished()
+        public void OnPlayerCharacterDie()
         {
             PauseButton.SetActive(false);
         }

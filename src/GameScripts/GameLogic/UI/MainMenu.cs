@@ -17,7 +17,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
     {
         #region Methods
 
-        private const int NumberOfCharacterInPCloneP = 7;
+        private const int CloneSuffixLength = 7;
         private const string CharacterBoxPrefabPath = "Prefabs/UI/MainMenu/CharacterBoxes/";
         private const string LevelSelectionImagePrefabPath = "Prefabs/UI/MainMenu/LevelSelectionImages/";
         public GameObject MainMenuCanvas;
@@ -144,8 +144,8 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
             CurrentSelectedBox.TriggerGameScriptEvent(GameScriptEvent.OnCharacterSelectionBoxChoosen);
             UpdateGiftCoinAmount();
             UpdateFreeGift();
+            HideSideButtons();
             SelectSideButtons();
-            SelectionSideButtons();
             _menuInitialized = true;
             GameManager.Instance.SceneFinishedInitialization = true;
         }
@@ -344,7 +344,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
             GameManager.Instance.LoadLevel(GameConstants.Level.FreeGiftLottery);
         }
 
-        private void SelectSideButtons()
+        private void HideSideButtons()
         {
             RateAppButtonLeft.SetActive(false);
             RateAppButtonRight.SetActive(false);
@@ -366,7 +366,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
             GooglePlusShareButtonRight.SetActive(false);
         }
 
-        private void SelectionSideButtons()
+        private void SelectSideButtons()
         {
             int buttonChosenNum = 0;
             if (_currentFreeGiftNumber == 2)
@@ -388,33 +388,33 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
                 return;
             }
             #region Social Media Likes
-            Dictionary<SocialAction, ButtonPair> likeButtonToPickDictionary = new Dictionary<SocialAction, ButtonPair>();
-            Dictionary<SocialAction, ButtonPair> likeButtonsNotChosen = new Dictionary<SocialAction, ButtonPair>();
+            Dictionary<SocialAction, ButtonPair> likedButtons = new Dictionary<SocialAction, ButtonPair>();
+            Dictionary<SocialAction, ButtonPair> notLikedButtons = new Dictionary<SocialAction, ButtonPair>();
             if (PlayerPrefManager.Instance.FacebookLiked() == false)
             {
-                likeButtonsNotChosen.Add(SocialAction.FacebookLike, new ButtonPair() { LeftButton = FacebookLikeButtonLeft, RightButton = FacebookLikeButtonRight });
+                notLikedButtons.Add(SocialAction.FacebookLike, new ButtonPair() { LeftButton = FacebookLikeButtonLeft, RightButton = FacebookLikeButtonRight });
             }
             else
             {
-                likeButtonToPickDictionary.Add(SocialAction.FacebookLike, new ButtonPair() { LeftButton = FacebookLikeButtonLeft, RightButton = FacebookLikeButtonRight });
+                likedButtons.Add(SocialAction.FacebookLike, new ButtonPair() { LeftButton = FacebookLikeButtonLeft, RightButton = FacebookLikeButtonRight });
             }
 
-            if (likeButtonsNotChosen.Count > 0)
+            if (notLikedButtons.Count > 0)
             {
-                while (buttonChosenNum < 2 && likeButtonsNotChosen.Count > 0)
+                while (buttonChosenNum < 2 && notLikedButtons.Count > 0)
                 {
-                    var temp = likeButtonsNotChosen.ElementAt(UnityEngine.Random.Range(0, likeButtonsNotChosen.Count));
+                    var temp = notLikedButtons.ElementAt(UnityEngine.Random.Range(0, notLikedButtons.Count));
                     SwitchSideButton(temp.Value.LeftButton, temp.Value.RightButton, ref buttonChosenNum);
-                    likeButtonsNotChosen.Remove(temp.Key);
+                    notLikedButtons.Remove(temp.Key);
                 }
             }
-            if (likeButtonToPickDictionary.Count > 0)
+            if (likedButtons.Count > 0)
             {
-                while (buttonChosenNum < 2 && likeButtonToPickDictionary.Count > 0)
+                while (buttonChosenNum < 2 && likedButtons.Count > 0)
                 {
-                    var temp = likeButtonToPickDictionary.ElementAt(UnityEngine.Random.Range(0, likeButtonToPickDictionary.Count));
+                    var temp = likedButtons.ElementAt(UnityEngine.Random.Range(0, likedButtons.Count));
                     SwitchSideButton(temp.Value.LeftButton, temp.Value.RightButton, ref buttonChosenNum);
-                    likeButtonToPickDictionary.Remove(temp.Key);
+                    likedButtons.Remove(temp.Key);
                 }
             }
             #endregion
@@ -495,7 +495,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
                 GameObject characterbox = Instantiate(prefab, prefab.transform.position, prefab.transform.rotation);
                 BoxesCache.Add(characterbox);
                 characterbox.transform.SetParent(HorizontalLayoutGroup.transform, false);
-                characterbox.name = characterbox.name.Remove(characterbox.name.Length - NumberOfCharacterInPCloneP);
+                characterbox.name = characterbox.name.Remove(characterbox.name.Length - CloneSuffixLength);
                 CharacterBoxes.Add(characterbox);
             }
             CurrentSelectedBox = CharacterBoxes.First(b => b.name.StringToEnum<GameConstants.PlayerCharacter>() == CurrentSelectedCharacter);
@@ -574,7 +574,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
                 _levelImageDistance = image.GetComponent<RectTransform>().rect.width;
                 image.transform.Translate(nextImageXCoordinate, 0, 0);
                 nextImageXCoordinate += _levelImageDistance;
-                image.name = image.name.Remove(image.name.Length - NumberOfCharacterInPCloneP);
+                image.name = image.name.Remove(image.name.Length - CloneSuffixLength);
                 LevelImages.Add(image);
             };
             CurrentSelectedLevelGameObjectIndex = LevelImages.FindIndex(i => i.name.StringToEnum<GameConstants.Level>() == CurrentSelectedLevel);

@@ -16,10 +16,10 @@ namespace Assets.Scripts.GameScripts.GameLogic.UI
 		protected override void Initialize()
 		{
 			GameManager.Instance.SceneFinishedInitialization = true;
-			StartCoroutine(GoToMainEnumeratorMenu());
+			StartCoroutine(GoToMainMenu());
 		}
 
-		private IEnumerator GoToMainEnumeratorMenu()
+		private IEnumerator GoToMainMenu()
 		{
 			yield return new WaitForSeconds(1f);
 			GameManager.Instance.LoadLevel(GameConstants.Level.MainMenu, true);

@@ -27,7 +27,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.Effect.CasterTargetFinder
         #region OnTrigger Events
 
         [GameScriptEvent(GameScriptEvent.OnPhysicsBodyOnTriggerStay2D)]
-        public void OnPhysicsBodyTriggerEnter2D(Collider2D col)
+        public void OnPhysicsBodyTriggerStay2D(Collider2D col)
         {
             if (TagAndLayerMatch(col.gameObject))
             {

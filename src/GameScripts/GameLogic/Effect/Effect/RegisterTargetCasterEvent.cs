@@ -19,7 +19,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.Effect.Effect
         {
             if (EventType == EffectCaster.EffectCaster.EffectCasterEventType.CharacterStunned)
             {
-                KAKAKAKA(ShockClip);
+                PlaySoundEffect(ShockClip);
             }
             target.TriggerGameScriptEvent(GameScriptEvent.RegisterEffectCasterEvent, EventType);
         }

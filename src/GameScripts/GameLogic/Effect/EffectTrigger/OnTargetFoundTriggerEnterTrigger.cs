@@ -48,7 +48,7 @@ namespace Assets.Scripts.GameScripts.GameLogic.Effect.EffectTrigger
         private GameObject _target;
 
         [GameScriptEvent(GameScriptEvent.OnTargetFoundTriggerStay)]
-        public void OnTargetFoundTriggerEnter(Collider2D obj)
+        public void OnTargetFoundTriggerStay(Collider2D obj)
         {
             if (TagAndLayerMatch(obj.gameObject))
             {
