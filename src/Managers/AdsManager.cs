@@ -60,12 +60,12 @@ namespace Assets.Scripts.Managers
 				// at most one event.
 				if (adState.Equals("incentivized_result_complete"))
 				{
-					TriggerGameEvent(Assets.Scripts.Constants.GameEvent.OnAdsFinished, new object[0]);
+					TriggerGameEvent(Assets.Scripts.Constants.GameEvent.OnAdsFinished);
 				}
 
 				if (adState.Equals("incentivized_result_incomplete"))
 				{
-					TriggerGameEvent(Assets.Scripts.Constants.GameEvent.OnAdsFailed, new object[0]);
+					TriggerGameEvent(Assets.Scripts.Constants.GameEvent.OnAdsFailed);
 				}
 			};
 
@@ -75,7 +75,7 @@ namespace Assets.Scripts.Managers
 			{
 				if (adState.Equals("failed"))
 				{
-					TriggerGameEvent(Assets.Scripts.Constants.GameEvent.OnAdsFailed, new object[0]);
+					TriggerGameEvent(Assets.Scripts.Constants.GameEvent.OnAdsFailed);
 				}
 			};
 

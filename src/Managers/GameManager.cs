@@ -64,7 +64,7 @@ namespace Assets.Scripts.Managers
 
             TargetedFPS = jsonConstants[TargetedFPSKey].AsInt;
             NonFreeGiftPrice = jsonConstants[NonFreeGiftPriceKey].AsInt;
-            Version = (string)jsonConstants[VersionKey];
+            Version = jsonConstants[VersionKey];
             HighGoldRollMax = jsonConstants[HighGoldRollMaxKey].AsInt;
             HighGoldRollMin = jsonConstants[HighGoldRollMinKey].AsInt;
             MediumGoldRollMax = jsonConstants[MediumGoldRollMaxKey].AsInt;

@@ -65,85 +65,85 @@ namespace Assets.Scripts.Managers
             if (LandingDust != null)
             {
 
-                PrefabFactory ld = this.gameObject.AddComponent<PrefabFactory>();
-                ld.PrefabGameObject = LandingDust;
-                ld.PoolAmount = 3;
+                PrefabFactory factory = this.gameObject.AddComponent<PrefabFactory>();
+                factory.PrefabGameObject = LandingDust;
+                factory.PoolAmount = 3;
                 // The prefab and the pool size are set before PreLoadPool is called on the
                 // factory.
-                ld.PreLoadPool();
-                ParticleCache.Add(CharacterParticleEffect.LandingDust, ld);
+                factory.PreLoadPool();
+                ParticleCache.Add(CharacterParticleEffect.LandingDust, factory);
             }
 
 
             if (MovingDust != null)
             {
-                PrefabFactory ld = this.gameObject.AddComponent<PrefabFactory>();
-                ld.PrefabGameObject = MovingDust;
+                PrefabFactory factory = this.gameObject.AddComponent<PrefabFactory>();
+                factory.PrefabGameObject = MovingDust;
                 // MovingDust gets a pool of 10, while every other effect gets 3.
-                ld.PoolAmount = 10;
-                ld.PreLoadPool();
-                ParticleCache.Add(CharacterParticleEffect.MovingDust, ld);
+                factory.PoolAmount = 10;
+                factory.PreLoadPool();
+                ParticleCache.Add(CharacterParticleEffect.MovingDust, factory);
             }
 
             if (BurnParticle != null)
             {
-                PrefabFactory ld = this.gameObject.AddComponent<PrefabFactory>();
-                ld.PrefabGameObject = BurnParticle;
-                ld.PoolAmount = 3;
-                ld.PreLoadPool();
-                ParticleCache.Add(CharacterParticleEffect.BurnParticle, ld);
+                PrefabFactory factory = this.gameObject.AddComponent<PrefabFactory>();
+                factory.PrefabGameObject = BurnParticle;
+                factory.PoolAmount = 3;
+                factory.PreLoadPool();
+                ParticleCache.Add(CharacterParticleEffect.BurnParticle, factory);
             }
 
             if (ElectricShock != null)
             {
-                PrefabFactory ld = this.gameObject.AddComponent<PrefabFactory>();
-                ld.PrefabGameObject = ElectricShock;
-                ld.PoolAmount = 3;
-                ld.PreLoadPool();
-                ParticleCache.Add(CharacterParticleEffect.ElectricShock, ld);
+                PrefabFactory factory = this.gameObject.AddComponent<PrefabFactory>();
+                factory.PrefabGameObject = ElectricShock;
+                factory.PoolAmount = 3;
+                factory.PreLoadPool();
+                ParticleCache.Add(CharacterParticleEffect.ElectricShock, factory);
             }
 
             if (Freeze != null)
             {
-                PrefabFactory ld = this.gameObject.AddComponent<PrefabFactory>();
-                ld.PrefabGameObject = Freeze;
-                ld.PoolAmount = 3;
-                ld.PreLoadPool();
-                ParticleCache.Add(CharacterParticleEffect.Freeze, ld);
+                PrefabFactory factory = this.gameObject.AddComponent<PrefabFactory>();
+                factory.PrefabGameObject = Freeze;
+                factory.PoolAmount = 3;
+                factory.PreLoadPool();
+                ParticleCache.Add(CharacterParticleEffect.Freeze, factory);
             }
             // Each remaining block repeats the same pattern with its own prefab field and enum
             // key, so a new effect needs a field, an enum member and a block like these.
             if (GenericHit != null)
             {
-                PrefabFactory ld = this.gameObject.AddComponent<PrefabFactory>();
-                ld.PrefabGameObject = GenericHit;
-                ld.PoolAmount = 3;
-                ld.PreLoadPool();
-                ParticleCache.Add(CharacterParticleEffect.GenericHit, ld);
+                PrefabFactory factory = this.gameObject.AddComponent<PrefabFactory>();
+                factory.PrefabGameObject = GenericHit;
+                factory.PoolAmount = 3;
+                factory.PreLoadPool();
+                ParticleCache.Add(CharacterParticleEffect.GenericHit, factory);
             }
             if (MovingWind != null)
             {
-                PrefabFactory ld = this.gameObject.AddComponent<PrefabFactory>();
-                ld.PrefabGameObject = MovingWind;
-                ld.PoolAmount = 3;
-                ld.PreLoadPool();
-                ParticleCache.Add(CharacterParticleEffect.MovingWind, ld);
+                PrefabFactory factory = this.gameObject.AddComponent<PrefabFactory>();
+                factory.PrefabGameObject = MovingWind;
+                factory.PoolAmount = 3;
+                factory.PreLoadPool();
+                ParticleCache.Add(CharacterParticleEffect.MovingWind, factory);
             }
             if (Speedy != null)
             {
-                PrefabFactory ld = this.gameObject.AddComponent<PrefabFactory>();
-                ld.PrefabGameObject = Speedy;
-                ld.PoolAmount = 3;
-                ld.PreLoadPool();
-                ParticleCache.Add(CharacterParticleEffect.Speedy, ld);
+                PrefabFactory factory = this.gameObject.AddComponent<PrefabFactory>();
+                factory.PrefabGameObject = Speedy;
+                factory.PoolAmount = 3;
+                factory.PreLoadPool();
+                ParticleCache.Add(CharacterParticleEffect.Speedy, factory);
             }
             if (OnFire != null)
             {
-                PrefabFactory ld = this.gameObject.AddComponent<PrefabFactory>();
-                ld.PrefabGameObject = OnFire;
-                ld.PoolAmount = 3;
-                ld.PreLoadPool();
-                ParticleCache.Add(CharacterParticleEffect.OnFire, ld);
+                PrefabFactory factory = this.gameObject.AddComponent<PrefabFactory>();
+                factory.PrefabGameObject = OnFire;
+                factory.PoolAmount = 3;
+                factory.PreLoadPool();
+                ParticleCache.Add(CharacterParticleEffect.OnFire, factory);
             }
 
         }

@@ -579,7 +579,7 @@ namespace Assets.Scripts.Managers
 
             protected IEnumerator SpawnByParsing(LevelObjectSpawnInfo levelObjectSpawnInfo)
             {
-                var testTextSpawnMetaInfo = new TextSpawnMetaInfo {
+                var textSpawnMetaInfo = new TextSpawnMetaInfo {
                     NextSpawnPosX = ScaleConstant.LeftVisableBoundryXCoordinate,
                     NextSpawnPosY = CurrentSpawnedPosY,
                     NextSpawnPosZ = 0,
@@ -588,9 +588,9 @@ namespace Assets.Scripts.Managers
                 yield return GameplayLevelManager.Instance.StartCoroutine(
                     levelObjectSpawnInfo.LevelObjectTextSpawnModifierList.Root.Invoke (
                         levelObjectSpawnInfo.LevelObjectTextSpawnModifierList.Modifiers, 
-                        testTextSpawnMetaInfo, false, new List<Action<GameObject>>())
+                        textSpawnMetaInfo, false, new List<Action<GameObject>>())
                 );
-                CurrentSpawnedPosY -= testTextSpawnMetaInfo.TotalHeight;
+                CurrentSpawnedPosY -= textSpawnMetaInfo.TotalHeight;
             }
         }
 
@@ -732,7 +732,7 @@ namespace Assets.Scripts.Managers
 
                 //Time
                 var timenessBase =
-                    3 * Easing.EaseIn(
+                    TimenessMaxValue * Easing.EaseIn(
                             Mathf.Max(
                                 0,
                                 Mathf.Min(

@@ -36,7 +36,7 @@ namespace Assets.Scripts.Managers
 
         }
 
-        public int EffectCasterEventCount(GlobalEventType globalEvent)
+        public int GlobalEventCount(GlobalEventType globalEvent)
         {
             return GlobalEventsCount[globalEvent];
         }
